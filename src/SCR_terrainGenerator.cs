@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Makes the same terrain for a tutorial map.
+/// </summary>
+public class SCR_terrainGenerator : MonoBehaviour {
+	
+	public GameObject terrainObj;
+	public float terrainScale = 4.5f;
+	
+	public void generate(int level) {
+		GameObject terrainClone = (GameObject)Instantiate(terrainObj, Vector3.zero, new Quaternion(0f, 0f, 0f, 0f));
+		terrainClone.GetComponent<SCR_terrain>().startUp(level, terrainScale);
+	}
+}
