@@ -18,6 +18,7 @@ namespace Game
 		readonly TextWriter output;
 		readonly Dictionary<GUIText, string> shown = new Dictionary<GUIText, string>();
 		int scene = -1;
+		GameObject controller;
 
 		public GameHost(TextWriter output, string prefsPath)
 		{
@@ -101,9 +102,11 @@ namespace Game
 
 		void Report()
 		{
-			if (Application.loadedLevel != scene)
+			GameObject nowController = GameObject.FindWithTag("GameController");
+			if (Application.loadedLevel != scene || nowController != controller)
 			{
 				scene = Application.loadedLevel;
+				controller = nowController;
 				output.WriteLine("-- scene " + scene + " (" + sceneNames[scene] + ")");
 			}
 			var now = new HashSet<GUIText>();

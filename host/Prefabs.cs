@@ -272,7 +272,7 @@ namespace Game
 					Mesh(Child(g, "BONE_pelvis/BONE_spine_0/BONE_armUpper_L/BONE_armLower_L/BONE_hand_L/MESH_katanaLoose01", -0.4f, 0.3f, 0.2f));
 					Mesh(Child(g, "BONE_pelvis/BONE_spine_0/BONE_armUpper_R/BONE_armLower_R/BONE_hand_R/MESH_katanaLoose", 0.4f, 0.3f, 0.2f));
 					e.projectileObj = new[] { enemyTrail, hitEffect };
-					Clip(anim, clip, 1.2f, ("createSlashTrail_0", 0.3f), ("attackHit", 0.45f), ("createSlashTrail_1", 0.65f), ("attackHit", 0.8f), ("attackFinish", 1.1f));
+					Clip(anim, clip, 1.2f, ("createSlashTrail_0", 0.4f), ("createSlashTrail_1", 0.5f), ("attackHit", 0.6f), ("attackFinish", 1.1f));
 				}
 				enemy[type] = g;
 			}

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// A box of text pages from SCR_script (category 11). Each touch after a short moment turns to the
 /// next page id while there is one, else closes the box and sends textBoxFinished with the last
-/// page id to the GameController. The options are locked while it is open.
+/// page id to the GameController. Boxes below id 200 (stage infos, upgraded notes) are one page,
+/// as their ids follow each other. The options are locked while it is open.
 /// </summary>
 public class SCR_textBox : MonoBehaviour {
 	
@@ -55,7 +56,7 @@ public class SCR_textBox : MonoBehaviour {
 	//	COMMUNICATION
 	public void touched() {
 		if(counter>=touchDelay) {
-			if(main.GetComponent<SCR_script>().getText(11, id+1)!=null) showPage(id+1);
+			if(id>=200 && main.GetComponent<SCR_script>().getText(11, id+1)!=null) showPage(id+1);
 			else {
 				kill();
 				GameObject.FindWithTag("GameController").SendMessage("textBoxFinished", id);

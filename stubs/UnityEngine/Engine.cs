@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: the frame loop that the host and the tests call, the scene's
 // objects, the registered scenes and the messages sent to scripts. One frame runs the pending
-// Starts, the fixed steps, the Updates, the animations, then the end-of-frame destroys and scene
-// load. An error in a script is printed and the frame goes on, as in Unity.
+// Starts, the fixed steps (each followed by the destroys it asked for), the Updates, the
+// animations, then the end-of-frame destroys and scene load. An error in a script is printed and
+// the frame goes on, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -99,6 +100,7 @@ namespace UnityEngine
 			{
 				fixedTime -= Time.fixedDeltaTime;
 				foreach (MonoBehaviour m in behaviours.ToArray()) if (m && m.enabled) Call(m, "FixedUpdate", null);
+				Destroys();
 			}
 			Time.inFixed = false;
 
@@ -110,19 +112,22 @@ namespace UnityEngine
 			EndOfFrame();
 		}
 
+		static void Destroys()
+		{
+			if (destroyQueue.Count == 0) return;
+			Object[] dead = destroyQueue.ToArray();
+			destroyQueue.Clear();
+			foreach (Object o in dead)
+			{
+				if (o is GameObject g) Kill(g);
+				else if (o is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
+			}
+			Sweep();
+		}
+
 		static void EndOfFrame()
 		{
-			if (destroyQueue.Count > 0)
-			{
-				Object[] dead = destroyQueue.ToArray();
-				destroyQueue.Clear();
-				foreach (Object o in dead)
-				{
-					if (o is GameObject g) Kill(g);
-					else if (o is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
-				}
-				Sweep();
-			}
+			Destroys();
 			if (pendingLevel >= 0)
 			{
 				int index = pendingLevel;
