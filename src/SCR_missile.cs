@@ -1,19 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// An airstrike: it falls from where it was made, and at the ground it hits every targetable robot
-/// near the impact, then goes.
+/// An airstrike: it falls from where it was made, and as it reaches the robots it hits every
+/// targetable one near the impact, then goes. The blast is at its own position, just above the
+/// ground.
 /// </summary>
 public class SCR_missile : MonoBehaviour {
 	
 	public float speed = 18f;
 	public float radius = 2.5f;
 	public int damage = 250;
-	public float force = 9f;
+	//height of the impact
+	public float impactY = .5f;
 	
 	void Update() {
 		transform.position += transform.forward*speed*Time.deltaTime;
-		if(transform.position.y<=0) explode();
+		if(transform.position.y<=impactY) explode();
 	}
 	void explode() {
 		Vector3 impact = new Vector3(transform.position.x, 0f, transform.position.z);
@@ -22,7 +24,7 @@ public class SCR_missile : MonoBehaviour {
 			SCR_enemy enemy = e.GetComponent<SCR_enemy>();
 			float dist = Vector2.Distance(new Vector2(e.transform.position.x, e.transform.position.z), new Vector2(impact.x, impact.z));
 			if(enemy.targetable && dist<radius+enemy.hitRadius) {
-				enemy.hit(damage, force, impact, 6, gameObject, n);
+				enemy.hit(damage, 0f, transform.position, 6, gameObject, n);
 				n++;
 			}
 		}

@@ -44,7 +44,7 @@ public class SCR_torrentBeam : MonoBehaviour {
 			if(counter>=hitTime) {
 				counter -= hitTime;
 				SCR_enemy enemy = target.GetComponent<SCR_enemy>();
-				if(enemy.targetable) enemy.hit(power, force, transform.position, 3, gun, 0);
+				if(enemy.targetable) enemy.hit(power, force, new Vector3(gun.transform.position.x, 0f, gun.transform.position.z), 3, gun, 0);
 			}
 		}
 		renderer.material.SetColor("_TintColor", new Color(.5f, .8f, 1f, alpha*.5f));

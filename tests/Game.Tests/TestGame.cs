@@ -85,7 +85,7 @@ public sealed class TestGame : IDisposable
 	}
 
 	// Touches the nearest robot that can be hit, as a player would, until the condition holds.
-	public string Fight(Func<bool> until, float seconds)
+	public string Fight(Func<bool> until, float seconds, bool required = true)
 	{
 		var o = new System.Text.StringBuilder();
 		for (float t = 0; t < seconds && !until(); t += 0.3f)
@@ -94,7 +94,7 @@ public sealed class TestGame : IDisposable
 				.OrderBy(e => (e.transform.position - Player.transform.position).sqrMagnitude).FirstOrDefault() : null;
 			o.Append(enemy ? Touch(enemy.transform.position, 0.3f) : Do("wait 0.3"));
 		}
-		Assert.True(until(), "not reached in " + seconds + " s");
+		Assert.True(until() || !required, "not reached in " + seconds + " s");
 		return o.ToString();
 	}
 
