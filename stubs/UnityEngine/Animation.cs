@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public string functionName;
 		public float time;
-		public int intParameter;
 	}
 
 	public class AnimationClip : Object
@@ -28,7 +27,6 @@ namespace UnityEngine
 		public float speed = 1, time;
 		internal AnimationClip clip = new AnimationClip();
 		internal bool playing;
-		public float length => clip.length;
 	}
 
 	public class Animation : Behaviour
@@ -52,9 +50,7 @@ namespace UnityEngine
 			this[name].playing = true;
 		}
 		public void CrossFade(string name, float fadeLength) => Play(name);
-		public void CrossFade(string name) => Play(name);
 		public void Rewind(string name) => this[name].time = 0;
-		public bool IsPlaying(string name) => states.TryGetValue(name, out AnimationState s) && s.playing;
 
 		internal void Step(float dt)
 		{
@@ -77,7 +73,7 @@ namespace UnityEngine
 		void Fire(AnimationState s, float from, float to)
 		{
 			foreach (AnimationEvent e in s.clip.events.ToArray())
-				if (s.playing && e.time > from && e.time <= to) gameObject.SendMessage(e.functionName, e.intParameter);
+				if (s.playing && e.time > from && e.time <= to) gameObject.SendMessage(e.functionName, null);
 		}
 	}
 }

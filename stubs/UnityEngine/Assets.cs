@@ -26,7 +26,6 @@ namespace UnityEngine
 			offsets = new Dictionary<string, Vector2>(source.offsets);
 		}
 
-		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public void SetColor(string property, Color c) => colors[property] = c;
 		public Color GetColor(string property) => colors.TryGetValue(property, out Color c) ? c : Color.white;
 		public void SetTextureScale(string property, Vector2 s) => scales[property] = s;

@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public Transform transform { get; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, !Engine.buildingPrefabs) { }
 		internal GameObject(string name, bool inScene)
 		{

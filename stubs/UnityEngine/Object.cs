@@ -28,21 +28,18 @@ namespace UnityEngine
 		public override int GetHashCode() => base.GetHashCode();
 		public override string ToString() => name;
 
-		public static Object Instantiate(Object original) => Instantiate(original, Vector3.zero, Quaternion.identity, false);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate(original, position, rotation, true);
-
-		static Object Instantiate(Object original, Vector3 position, Quaternion rotation, bool place)
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
+			var source = (GameObject)original;
 			var map = new Dictionary<object, object>();
 			var pairs = new List<(Component from, Component to)>();
 			Engine.DeferAwake(() =>
 			{
 				GameObject copy = Copy(source, null, map, pairs);
-				if (original is GameObject) copy.name = source.name + "(Clone)";
+				copy.name = source.name + "(Clone)";
 				foreach (var (from, to) in pairs) CopyFields(from, to, map);
-				if (place) { copy.transform.position = position; copy.transform.rotation = rotation; }
-				else { copy.transform.localPosition = source.transform.localPosition; copy.transform.localRotation = source.transform.localRotation; }
+				copy.transform.position = position;
+				copy.transform.rotation = rotation;
 			});
 			return (Object)map[original];
 		}

@@ -30,17 +30,12 @@ namespace UnityEngine
 	{
 		public Vector3 point;
 		public float distance;
-		public Collider collider;
-		public Transform transform => collider.transform;
 	}
 
 	public class Collider : Component { }
 
-	// An axis-aligned box: the object's position and scale, times center and size.
-	public class BoxCollider : Collider
-	{
-		public Vector3 center = Vector3.zero, size = Vector3.one;
-	}
+	// An axis-aligned box at the object's position, of its scale.
+	public class BoxCollider : Collider { }
 
 	public static class Physics
 	{
@@ -53,11 +48,10 @@ namespace UnityEngine
 			{
 				var box = (BoxCollider)o;
 				if ((layerMask & (1 << box.gameObject.layer)) == 0) continue;
-				Vector3 c = box.transform.position + Vector3.Scale(box.transform.lossyScale, box.center);
-				Vector3 half = Vector3.Scale(box.transform.lossyScale, box.size) * 0.5f;
+				Vector3 c = box.transform.position, half = box.transform.lossyScale * 0.5f;
 				if (!Slab(origin, dir, c, half, out float t) || t > distance || (any && t >= hitInfo.distance)) continue;
 				any = true;
-				hitInfo = new RaycastHit { point = origin + dir * t, distance = t, collider = box };
+				hitInfo = new RaycastHit { point = origin + dir * t, distance = t };
 			}
 			return any;
 		}

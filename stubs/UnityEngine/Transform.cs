@@ -16,7 +16,7 @@ namespace UnityEngine
 		public Vector3 localPosition { get => localPos; set => localPos = value; }
 		public Quaternion localRotation { get => localRot; set => localRot = value.Fixed(); }
 		public Vector3 localScale { get => localScl; set => localScl = value; }
-		public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
+		public Vector3 localEulerAngles => localRot.eulerAngles;
 
 		public Transform parent
 		{
@@ -53,7 +53,6 @@ namespace UnityEngine
 			set => localRot = parentT == null ? value.Fixed() : Quaternion.Inverse(parentT.rotation) * value;
 		}
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 up => rotation * Vector3.up;
 		public Vector3 right => rotation * Vector3.right;

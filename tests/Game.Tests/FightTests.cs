@@ -203,7 +203,7 @@ public class FightTests
 		Assert.False(TestGame.Field<bool>(TestGame.Controller.GetComponent<SCR_enemySpawner>(), "spawnOn"));
 		Assert.True(TestGame.Main.GetComponents<AudioSource>()[0].volume < 1);
 		Assert.True(TestGame.Main.xp >= 300);
-		Assert.Contains("xp\ti\t" + TestGame.Main.xp + "\n", File.ReadAllText(game.prefs));
+		Assert.Contains("xp\t" + TestGame.Main.xp + "\n", File.ReadAllText(game.prefs));
 
 		Assert.Contains("-- scene 2 (stage)", game.Click(11) + game.Do("wait 1"));
 	}

@@ -45,8 +45,8 @@ public class MenuTests
 		Assert.False(TestGame.Main.fxOn);
 		Assert.Equal(0f, TestGame.Main.GetComponents<AudioSource>()[0].volume);
 		string saved = File.ReadAllText(game.prefs);
-		Assert.Contains("controlType\ti\t0", saved);
-		Assert.Contains("soundState\ti\t1", saved);
+		Assert.Contains("controlType\t0", saved);
+		Assert.Contains("soundState\t1", saved);
 		// difficulty only once the game is finished
 		Assert.DoesNotContain("Difficulty", game.Do("screen"));
 	}
@@ -61,7 +61,7 @@ public class MenuTests
 		Assert.Contains("option 27 \"Difficulty:  Hard\"", game.Click(27));
 		Assert.Equal(1, TestGame.Main.difficulty);
 		Assert.Equal(1, TestGame.Main.level);
-		Assert.Contains("level\ti\t1", File.ReadAllText(game.prefs));
+		Assert.Contains("level\t1", File.ReadAllText(game.prefs));
 		// on hard only stage 1 is open
 		game.Click(41);
 		game.Do("wait 1");
@@ -95,7 +95,7 @@ public class MenuTests
 		Assert.Contains("option 39 \"Start Game\"", fresh);
 		Assert.Equal(0, TestGame.Main.xp);
 		Assert.Equal(0, TestGame.Main.progress);
-		Assert.DoesNotContain("xp\ti\t5000", File.ReadAllText(game.prefs));
+		Assert.DoesNotContain("xp\t5000", File.ReadAllText(game.prefs));
 	}
 
 	[Fact]
@@ -112,7 +112,7 @@ public class MenuTests
 		Assert.Equal(3, TestGame.Main.level);
 		game.Click(50, 1);
 		Assert.Equal(3, TestGame.Main.level);
-		Assert.Contains("level\ti\t3", File.ReadAllText(game.prefs));
+		Assert.Contains("level\t3", File.ReadAllText(game.prefs));
 		// the ninja walks to stage 3's marker, which then lights
 		SCR_levelMarker marker = TestGame.All<SCR_levelMarker>().First(m => m.id == 3);
 		game.Until(() => TestGame.All<SCR_mapMovement>().Any(m => Mathf.Abs(m.transform.position.x - marker.transform.position.x) < 0.01f && m.GetComponent<SCR_ninjaAnim>()), 5);
@@ -163,7 +163,7 @@ public class MenuTests
 		Assert.Contains("box \"UPGRADED / Soldier", game.Click(60));
 		Assert.Equal(1500, TestGame.Main.xp);
 		Assert.Equal(1, TestGame.Main.upgrade[0]);
-		Assert.Contains("upgrade0\ti\t1", File.ReadAllText(game.prefs));
+		Assert.Contains("upgrade0\t1", File.ReadAllText(game.prefs));
 		string redrawn = game.Do("wait 1", "click 0.5 0.5");
 		Assert.Contains("text \"Level  1\"", redrawn);
 		Assert.Contains("text \"Cost:  3000 XP\"", redrawn);
@@ -186,7 +186,7 @@ public class MenuTests
 		string map = game.Do("click 0.5 0.5", "wait 2");
 		Assert.Contains("option 40 \"STAGE 3:", map);
 		Assert.All(TestGame.Main.infoReady, id => Assert.Equal(0, id));
-		Assert.Contains("infoReady0\ti\t0", File.ReadAllText(game.prefs));
+		Assert.Contains("infoReady0\t0", File.ReadAllText(game.prefs));
 
 		using var hard = new TestGame(TestGame.Saved(9, 0, "infoReady0 30"));
 		hard.Do("wait 3");

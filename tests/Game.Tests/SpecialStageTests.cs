@@ -18,7 +18,7 @@ public class SpecialStageTests
 		game.Click(39);
 		game.Until(() => BoxOpen, 8);
 		Assert.Equal(0, TestGame.Main.level);
-		Assert.Contains("progress\ti\t1", File.ReadAllText(game.prefs));
+		Assert.Contains("progress\t1", File.ReadAllText(game.prefs));
 		SCR_input input = TestGame.Main.GetComponent<SCR_input>();
 		Assert.Equal(new[] { false, false, false }, input.defenceAllowed);
 		GameObject dome = TestGame.Dome;

@@ -106,10 +106,10 @@ public class StageTests
 			Assert.Contains("text \"" + row + "\"", o);
 		Assert.Contains("text \"BONUS XP:  700\"", o);
 		string saved = File.ReadAllText(game.prefs);
-		Assert.Contains("levelsUnlocked\ti\t2", saved);
-		Assert.Contains("progress\ti\t2", saved);
-		Assert.Contains("infoReady0\ti\t2", saved);
-		Assert.Contains("xp\ti\t" + TestGame.Main.xp, saved);
+		Assert.Contains("levelsUnlocked\t2", saved);
+		Assert.Contains("progress\t2", saved);
+		Assert.Contains("infoReady0\t2", saved);
+		Assert.Contains("xp\t" + TestGame.Main.xp, saved);
 		Assert.True(TestGame.Main.xp > 700);
 
 		o = game.Click(12) + game.Do("wait 3");

@@ -36,7 +36,7 @@ public sealed class TestGame : IDisposable
 	// more: "key value;key value", read after these.
 	public static string Saved(int stage, int xp = 0, string more = "") =>
 		NewPrefs($"level {stage};progress {stage};levelsUnlocked {stage};xp {xp};{more}".Split(';', StringSplitOptions.RemoveEmptyEntries)
-			.Aggregate("", (all, kv) => all + kv.Replace(" ", "\ti\t") + "\n"));
+			.Aggregate("", (all, kv) => all + kv.Replace(" ", "\t") + "\n"));
 
 	public static SCR_main Main => GameObject.FindWithTag("Main").GetComponent<SCR_main>();
 	public static GameObject Player => GameObject.FindWithTag("Player");
