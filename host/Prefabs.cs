@@ -67,6 +67,13 @@ namespace Game
 			for (int i = 0; i < sounds; i++) Sound(Child(g, "snd" + i), clips);
 		}
 
+		static void Defence(GameObject g, float radius, float yMiddle)
+		{
+			var d = g.AddComponent<SCR_defence>();
+			d.radius = radius;
+			d.yMiddle = yMiddle;
+		}
+
 		static void Clip(Animation anim, string name, float length, params (string function, float time)[] events)
 		{
 			var clip = new AnimationClip { length = length, wrapMode = WrapMode.Once };
@@ -120,9 +127,7 @@ namespace Game
 			soldier = Obj("soldier", "Defence");
 			soldier.AddComponent<SCR_soldier>().laserObj = laser;
 			soldier.AddComponent<SCR_enemyTarget>();
-			var sd = soldier.AddComponent<SCR_defence>();
-			sd.radius = 0.45f;
-			sd.yMiddle = 0.7f;
+			Defence(soldier, 0.45f, 0.7f);
 			var ss = soldier.AddComponent<SCR_defenceSetup>();
 			ss.defenceMat = defenceMat;
 			ss.defenceTex = new Texture("soldier");
@@ -140,9 +145,7 @@ namespace Game
 			With<AudioSource>(Child(beam, "fx1"));
 			torrentGun = Obj("torrentGun", "Defence");
 			torrentGun.AddComponent<SCR_torrentGun>().torrentBeamObj = beam;
-			var td = torrentGun.AddComponent<SCR_defence>();
-			td.radius = 0.5f;
-			td.yMiddle = 0.5f;
+			Defence(torrentGun, 0.5f, 0.5f);
 			var ts = torrentGun.AddComponent<SCR_defenceSetup>();
 			ts.defenceMat = defenceMat;
 			ts.defenceTex = new Texture("torrentGun");
@@ -195,17 +198,13 @@ namespace Game
 			dome = Obj("dome", "Defence");
 			dome.AddComponent<SCR_dome>();
 			dome.AddComponent<SCR_enemyTarget>();
-			var dd = dome.AddComponent<SCR_defence>();
-			dd.radius = 1.4f;
-			dd.yMiddle = 0.9f;
+			Defence(dome, 1.4f, 0.9f);
 			With<SCR_flasher>(Mesh(Child(dome, "MESH_dome")));
 
 			ai = Obj("ai", "Defence");
 			ai.AddComponent<SCR_ai>();
 			ai.AddComponent<SCR_enemyTarget>();
-			var ad = ai.AddComponent<SCR_defence>();
-			ad.radius = 0.45f;
-			ad.yMiddle = 0.5f;
+			Defence(ai, 0.45f, 0.5f);
 			ai.AddComponent<Animation>();
 			Mesh(Child(ai, "MESH_body"));
 		}

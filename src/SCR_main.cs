@@ -69,7 +69,6 @@ public class SCR_main : MonoBehaviour {
 		Application.LoadLevel(3);
 	}
 	void OnLevelWasLoaded(int lvl) {
-		fading = false;
 		if(lvl==2) scene = 1;
 		else scene = 0;
 		Time.timeScale = 1;
