@@ -190,4 +190,18 @@ public class StageTests
 		Assert.DoesNotContain(TestGame.All<SCR_sound>(), s => s.audio.isPlaying);
 		Assert.Equal(0, TestGame.Main.GetComponents<AudioSource>()[0].volume);
 	}
+
+	[Fact]
+	public void InputWaitsWhileTheApplicationIsInTheBackground()
+	{
+		using var game = new TestGame(TestGame.Saved(1));
+		game.StartStage();
+		Vector3 start = TestGame.Player.transform.position;
+		Engine.SendToAll("OnApplicationPause", true);
+		game.Touch(new Vector3(4, 0, 3), 1);
+		Assert.Equal(start, TestGame.Player.transform.position);
+		Engine.SendToAll("OnApplicationPause", false);
+		game.Touch(new Vector3(4, 0, 3), 1);
+		Assert.NotEqual(start, TestGame.Player.transform.position);
+	}
 }
