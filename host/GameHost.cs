@@ -32,13 +32,13 @@ namespace Game
 			Frame();
 		}
 
-		public void Frame()
+		void Frame()
 		{
 			Engine.Frame(1f / FrameRate);
 			Report();
 		}
 
-		public void Wait(float seconds)
+		void Wait(float seconds)
 		{
 			for (int i = (int)Math.Round(seconds * FrameRate); i > 0; i--) Frame();
 		}
