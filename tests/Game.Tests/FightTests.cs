@@ -82,6 +82,7 @@ public class FightTests
 		game.Until(() => TestGame.Field<Transform>(robot, "target") == soldier.transform, 3);
 
 		// it falls when its HP runs out, and counts as killed
+		game.Until(() => TestGame.Field<bool>(soldier, "injured"), 20);
 		game.Until(() => !soldier.GetComponent<SCR_defence>().alive, 20);
 		game.Until(() => !soldier, 6);
 		Assert.Equal(1, TestGame.Field<int>(TestGame.Level, "soldiersKilled"));

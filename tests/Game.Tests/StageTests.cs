@@ -66,6 +66,14 @@ public class StageTests
 		game.Until(() => TestGame.All<SCR_scrapMetal>().Length >= 5, 2);
 		o = game.Fight(() => orbs.Count(r => r.enabled) == 2, 40);
 		Assert.Equal(200, TestGame.Field<int>(TestGame.Ninja, "energy") / 100 * 100);
+		TestGame.Ninja.addEnergy(1000);
+		Assert.Equal(3, orbs.Count(r => r.enabled));
+
+		// a held touch on a sturdy robot chains the second slash
+		SCR_enemy crab = TestGame.Robot(3, new Vector3(0, 0, -7));
+		game.Until(() => crab.targetable, 4);
+		game.Touch(crab.transform.position, 1.5f);
+		Assert.EndsWith("1", TestGame.Player.transform.Find("BONE_pelvis/BONE_spine_0/BONE_spine_1/BONE_armUpper_R/BONE_armLower_R/BONE_hand_R/MESH_katana").GetComponent<AudioSource>().clip.name);
 	}
 
 	// Two melee robots (120 HP) side by side, one slash at the first: both go down with upgrades 3
