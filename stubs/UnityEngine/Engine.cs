@@ -18,7 +18,7 @@ namespace UnityEngine
 		static readonly List<Animation> animations = new List<Animation>();
 		static readonly Stack<List<MonoBehaviour>> awakeQueues = new Stack<List<MonoBehaviour>>();
 		static readonly Dictionary<int, Action> levels = new Dictionary<int, Action>();
-		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string), (MethodInfo method, bool takesArg)> methods = new Dictionary<(Type, string), (MethodInfo, bool)>();
 		internal static int pendingLevel = -1;
 		static double fixedTime;
 
@@ -55,20 +55,20 @@ namespace UnityEngine
 			foreach (MonoBehaviour m in woken) if (m) Call(m, "Awake", null);
 		}
 
-		static MethodInfo Method(Type type, string name)
+		static (MethodInfo method, bool takesArg) Method(Type type, string name)
 		{
-			if (methods.TryGetValue((type, name), out MethodInfo found)) return found;
-			for (Type t = type; t != null && found == null; t = t.BaseType)
+			if (methods.TryGetValue((type, name), out var found)) return found;
+			for (Type t = type; t != null && found.method == null; t = t.BaseType)
 				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (mi.Name == name && mi.GetParameters().Length <= 1) { found = mi; break; }
+					if (mi.Name == name && mi.GetParameters().Length <= 1) { found = (mi, mi.GetParameters().Length == 1); break; }
 			return methods[(type, name)] = found;
 		}
 
 		internal static void Call(Component c, string name, object arg)
 		{
-			MethodInfo mi = Method(c.GetType(), name);
+			var (mi, takesArg) = Method(c.GetType(), name);
 			if (mi == null) return;
-			try { mi.Invoke(c, mi.GetParameters().Length == 0 ? null : new[] { arg }); }
+			try { mi.Invoke(c, takesArg ? new[] { arg } : null); }
 			catch (TargetInvocationException e)
 			{
 				string text = c.GetType().Name + "." + name + ": " + e.InnerException;
