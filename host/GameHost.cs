@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace Game
@@ -14,6 +15,7 @@ namespace Game
 	{
 		public const int FrameRate = 30;
 		static readonly string[] sceneNames = { "boot", "ending", "stage", "menu" };
+		static readonly FieldInfo robotType = typeof(SCR_enemy).GetField("type", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		readonly TextWriter output;
 		readonly Dictionary<GUIText, string> shown = new Dictionary<GUIText, string>();
@@ -55,21 +57,24 @@ namespace Game
 				case "wait": Wait(F(1)); break;
 				case "click":
 					Input.mousePosition = new Vector3(F(1) * Screen.width, F(2) * Screen.height, 0);
-					Press(() => Input.SetMouseButton(0, true), () => Input.SetMouseButton(0, false), 1);
+					int button = w.Length > 3 ? int.Parse(w[3]) : 0;
+					Press(() => Input.SetMouseButton(button, true), () => Input.SetMouseButton(button, false), 1);
 					break;
 				case "touch":
+				case "point":
 					var ground = new Vector3(F(1), 0, F(2));
+					bool held = w[0] == "touch";
 					Press(() =>
 					{
 						Input.mousePosition = UnityEngine.Camera.main.WorldToScreenPoint(ground);
-						Input.SetMouseButton(0, true);
+						Input.SetMouseButton(0, held);
 					}, () => Input.SetMouseButton(0, false), Math.Max(1, (int)Math.Round(F(3) * FrameRate)));
 					break;
 				case "key": Press(() => Input.SetButton(w[1], true), () => Input.SetButton(w[1], false), 1); break;
 				case "screen": ShowScreen(); break;
 				case "status": Status(); break;
 				case "quit": return false;
-				default: output.WriteLine("commands: wait S, click X Y, touch X Z S, key NAME, screen, status, quit"); break;
+				default: output.WriteLine("commands: wait S, click X Y [B], touch X Z S, point X Z S, key NAME, screen, status, quit"); break;
 			}
 			return !Engine.quitRequested;
 		}
@@ -137,6 +142,9 @@ namespace Game
 			string where = player && scene == 2 ? string.Format(CultureInfo.InvariantCulture, "{0:F2} {1:F2}", player.transform.position.x, player.transform.position.z) : "-";
 			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  scene {0}  xp {1}  player {2}  enemies {3}  defences {4}  time {5:F2}",
 				scene, main.xp, where, GameObject.FindGameObjectsWithTag("Enemy").Length, GameObject.FindGameObjectsWithTag("Defence").Length, Time.timeScale));
+			foreach (GameObject robot in GameObject.FindGameObjectsWithTag("Enemy"))
+				if (robot.GetComponent<SCR_enemy>().targetable) output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  robot {0} at {1:F2} {2:F2}",
+					robotType.GetValue(robot.GetComponent<SCR_enemy>()), robot.transform.position.x, robot.transform.position.z));
 		}
 	}
 }

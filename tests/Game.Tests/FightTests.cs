@@ -45,10 +45,13 @@ public class FightTests
 		Assert.Equal(3, TestGame.Ninja.getDefencesPlaced());
 		Assert.Equal(1, TestGame.Field<int>(TestGame.Ninja, "orbTotal"));
 
-		// lock control: the mouse button places the soldier
+		// lock control: mouse buttons 0 and 1 place the soldier and the torrent gun
 		using var locked = Quiet("controlType 0");
 		locked.Do("click 0.2 0.4", "wait 2", "click 0.2 0.4", "wait 1");
 		Assert.Single(TestGame.All<SCR_soldier>());
+		TestGame.Ninja.addEnergy(100);
+		locked.Do("point 4 -3 2", "click 0.5 0.5 1", "wait 1");
+		Assert.Single(TestGame.All<SCR_torrentGun>());
 	}
 
 	[Fact]

@@ -74,6 +74,13 @@ public class StageTests
 		game.Until(() => crab.targetable, 4);
 		game.Touch(crab.transform.position, 1.5f);
 		Assert.EndsWith("1", TestGame.Player.transform.Find("BONE_pelvis/BONE_spine_0/BONE_spine_1/BONE_armUpper_R/BONE_armLower_R/BONE_hand_R/MESH_katana").GetComponent<AudioSource>().clip.name);
+
+		// in lock control the ninja follows the pointer with no button held, placing no defence
+		using var locked = new TestGame(TestGame.Saved(1, 0, "controlType 0"));
+		locked.StartStage();
+		locked.Do("point 3 2 2");
+		Assert.True(Vector3.Distance(TestGame.Player.transform.position, new Vector3(3, 0, 2)) < 0.8f);
+		Assert.Equal(0, TestGame.Ninja.getDefencesPlaced());
 	}
 
 	// Two melee robots (120 HP) side by side, one slash at the first: both go down with upgrades 3

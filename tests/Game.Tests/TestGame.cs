@@ -84,15 +84,17 @@ public sealed class TestGame : IDisposable
 		return o + Until(() => Application.loadedLevel == 2 && Player && Ninja.alive, 10);
 	}
 
-	// Touches the nearest robot that can be hit, as a player would, until the condition holds.
+	// Touches the nearest robot that `status` lists, as a player would, until the condition holds.
 	public string Fight(Func<bool> until, float seconds, bool required = true)
 	{
 		var o = new System.Text.StringBuilder();
 		for (float t = 0; t < seconds && !until(); t += 0.3f)
 		{
-			GameObject enemy = Player ? Enemies.Where(e => e.GetComponent<SCR_enemy>().targetable)
-				.OrderBy(e => (e.transform.position - Player.transform.position).sqrMagnitude).FirstOrDefault() : null;
-			o.Append(enemy ? Touch(enemy.transform.position, 0.3f) : Do("wait 0.3"));
+			Vector3[] robots = Do("status").Split('\n').Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+				.Where(w => w.Length == 5 && w[0] == "robot")
+				.Select(w => new Vector3(float.Parse(w[3], CultureInfo.InvariantCulture), 0, float.Parse(w[4], CultureInfo.InvariantCulture))).ToArray();
+			bool found = Player && robots.Length > 0;
+			o.Append(found ? Touch(robots.OrderBy(r => (r - Player.transform.position).sqrMagnitude).First(), 0.3f) : Do("wait 0.3"));
 		}
 		Assert.True(until() || !required, "not reached in " + seconds + " s");
 		return o.ToString();
