@@ -27,6 +27,7 @@ namespace UnityEngine
 		public float speed = 1, time;
 		internal AnimationClip clip = new AnimationClip();
 		internal bool playing;
+		internal AnimationState Copy() => (AnimationState)MemberwiseClone();
 	}
 
 	public class Animation : Behaviour

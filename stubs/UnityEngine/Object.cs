@@ -89,6 +89,13 @@ namespace UnityEngine
 				foreach (object e in list) l.Add(CopyValue(e, map));
 				return l;
 			}
+			if (v is IDictionary dict && v.GetType().IsGenericType)
+			{
+				var d = (IDictionary)Activator.CreateInstance(v.GetType());
+				foreach (DictionaryEntry e in dict) d.Add(e.Key, CopyValue(e.Value, map));
+				return d;
+			}
+			if (v is AnimationState state) return state.Copy();
 			return v;
 		}
 

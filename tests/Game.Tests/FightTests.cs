@@ -146,13 +146,23 @@ public class FightTests
 		Defeat(flame);
 		game.Until(() => TestGame.All<SCR_flamethrower>().Length == 0, 3);
 
-		// melee robots strike on their clips' events
+		// melee robots strike on their own clips' events, two of one type at once: each attack
+		// lands one hit and is over within 1.5 s
 		int before = Hp(dome);
-		SCR_enemy melee = TestGame.Robot(1, new Vector3(-6, 0, 0));
-		game.Until(() => TestGame.All<SCR_attackTrail>().Length > 0, 10);
-		game.Until(() => Hp(dome) == before - 50, 2);
-		game.Until(() => TestGame.Field<int>(melee, "action") == 20, 2);
-		Defeat(melee);
+		SCR_enemy[] melee = { TestGame.Robot(1, new Vector3(-6, 0, 0)), TestGame.Robot(1, new Vector3(6, 0, 0)) };
+		int[] striking = new int[2], attacks = new int[2];
+		bool trails = false;
+		game.Until(() =>
+		{
+			trails |= TestGame.All<SCR_attackTrail>().Length > 0;
+			for (int i = 0; i < 2; i++)
+				if (TestGame.Field<int>(melee[i], "action") == 50) Assert.True(++striking[i] < 15, "an attack over 1.5 s");
+				else if (striking[i] > 0) { striking[i] = 0; attacks[i]++; }
+			return attacks.All(a => a > 0) && striking.All(s => s == 0);
+		}, 12);
+		Assert.Equal(before - 50 * attacks.Sum(), Hp(dome));
+		Assert.True(trails);
+		foreach (SCR_enemy m in melee) Defeat(m);
 
 		before = Hp(dome);
 		TestGame.Robot(5, new Vector3(0, 0, -7));
