@@ -141,8 +141,7 @@ namespace Game
 			SoundStack(Child(soldier, "BONE_pelvis/BONE_spine_0/BONE_armUpper_R/BONE_armLower_R/BONE_hand_R/muzzleFlare", 0.2f, 0.3f, 0.4f), 2, 2);
 
 			GameObject beam = With<SCR_soundLoop>(With<SCR_torrentBeam>(Mesh(Obj("torrentBeam"))));
-			With<AudioSource>(Child(beam, "fx0"));
-			With<AudioSource>(Child(beam, "fx1"));
+			for (int i = 0; i < 2; i++) Child(beam, "fx" + i).AddComponent<AudioSource>().clip = new AudioClip("torrentBeam");
 			torrentGun = Obj("torrentGun", "Defence");
 			torrentGun.AddComponent<SCR_torrentGun>().torrentBeamObj = beam;
 			Defence(torrentGun, 0.5f, 0.5f);

@@ -51,7 +51,9 @@ public class SCR_gui : MonoBehaviour {
 		}
 	}
 	
+	//a new box replaces an open one
 	public void createTextBox(int id, Vector2 pos) {
+		removeTextBox();
 		GameObject textBox = (GameObject)Instantiate(textBoxObj, new Vector3(pos.x, pos.y, -5f), new Quaternion(0f, 0f, 0f, 0f));
 		textBox.GetComponent<SCR_textBox>().startUp(id, pos);
 	}

@@ -94,7 +94,7 @@ public class SCR_input : MonoBehaviour
 		if(guiPointerEventTouch)
 		{
 			cc = optionCycle(1); //takes over from Key/Touch cycle, for GUI stuff only
-			textBoxCycle(0);
+			if(cc == 0) textBoxCycle(0); //a click an option takes turns no page
 		}
 		
 		// A nonzero result from the option click skips ground steering for that frame only; on
@@ -183,9 +183,8 @@ public class SCR_input : MonoBehaviour
 				if(com==0) ((SCR_option)op.GetComponent(typeof(SCR_option))).highlight(0,new Vector2(mousePoint.x,mousePoint.y));//Used to locate option selected
 				if(com==1)
 				{
-					// t is overwritten per option, so only the last option's click result is
-					// returned.
-					t = ((SCR_option)op.GetComponent(typeof(SCR_option))).highlight(1,new Vector2(mousePoint.x,mousePoint.y));
+					// t counts every option that takes the click.
+					t += ((SCR_option)op.GetComponent(typeof(SCR_option))).highlight(1,new Vector2(mousePoint.x,mousePoint.y));
 				}
 				if(com==2) ((SCR_option)op.GetComponent(typeof(SCR_option))).@event(0);
 				if(com==3) ((SCR_option)op.GetComponent(typeof(SCR_option))).@event(1);

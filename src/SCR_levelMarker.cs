@@ -26,8 +26,8 @@ public class SCR_levelMarker : MonoBehaviour {
 			new Vector3(.494f, 0f, 0f) //disabled
 		};
 		colourTarget = colourArray[0];
-		// Markers with an id above unlocked are disabled for good, because alive is never set
-		// back.
+		// Markers with an id above unlocked are disabled until a later startUp finds them unlocked.
+		alive = true;
 		if(id>unlocked) {
 			alive = false;
 			colourTarget = colourArray[2];

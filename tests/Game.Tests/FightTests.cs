@@ -103,6 +103,8 @@ public class FightTests
 
 		SCR_enemy robot = TestGame.Robot(3, new Vector3(-2, 0, -7));
 		game.Until(() => TestGame.All<SCR_torrentBeam>().Length > 0, 8);
+		AudioSource beamSound = TestGame.All<SCR_torrentBeam>()[0].transform.Find("fx0").audio;
+		Assert.True(beamSound.isPlaying && beamSound.clip);
 		int before = Hp(robot);
 		game.Do("wait 1");
 		Assert.True(Hp(robot) < before);

@@ -69,6 +69,20 @@ public class MenuTests
 		Assert.Contains("STAGE 1:", game.Do("wait 2"));
 		Assert.DoesNotContain("STAGE 2:", game.Click(50, 1) + game.Do("wait 1"));
 		Assert.Equal(1, TestGame.Main.level);
+
+		// back on normal in the same visit, a stage locked on hard lights when chosen
+		game.Click(41);
+		game.Do("wait 1");
+		game.Click(32);
+		game.Do("wait 1");
+		game.Click(27);
+		game.Click(41);
+		game.Do("wait 1");
+		game.Click(30);
+		game.Do("wait 2");
+		Assert.Contains("STAGE 3:", game.Click(50, 1) + game.Click(50, 1));
+		SCR_levelMarker marker = TestGame.All<SCR_levelMarker>().First(m => m.id == 3);
+		game.Until(() => marker.transform.localScale.x > 6.4f, 8);
 	}
 
 	[Fact]

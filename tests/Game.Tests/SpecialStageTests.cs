@@ -22,6 +22,10 @@ public class SpecialStageTests
 		SCR_input input = TestGame.Main.GetComponent<SCR_input>();
 		Assert.Equal(new[] { false, false, false }, input.defenceAllowed);
 		GameObject dome = TestGame.Dome;
+		// Continue in the pause menu turns no page
+		game.Do("key Pause", "wait 0.5");
+		game.Click(10);
+		Assert.Equal(Page(200), Box);
 
 		var pages = new System.Collections.Generic.List<string>();
 		int[] unlockedAt = { 233, 250, 272 };
@@ -30,6 +34,13 @@ public class SpecialStageTests
 			if (BoxOpen)
 			{
 				if (pages.LastOrDefault() != Box) pages.Add(Box);
+				Assert.Single(GameObject.FindGameObjectsWithTag("TextBox"));
+				// left open, page 210 gives way to page 220
+				if (Box == Page(210))
+				{
+					game.Until(() => Box == Page(220), 8);
+					continue;
+				}
 				Assert.False(TestGame.Ninja.alive && Box == Page(233), "the ninja waits while a box asks");
 				int k = Array.IndexOf(unlockedAt, Array.Find(new[] { 233, 250, 272 }, id => Page(id) == Box));
 				if (k >= 0) Assert.Equal(Enumerable.Range(0, 3).Select(d => d == k), input.defenceAllowed);
