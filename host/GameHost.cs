@@ -140,9 +140,10 @@ namespace Game
 			var main = GameObject.FindWithTag("Main").GetComponent<SCR_main>();
 			GameObject player = GameObject.FindWithTag("Player");
 			string where = player && scene == 2 ? string.Format(CultureInfo.InvariantCulture, "{0:F2} {1:F2}", player.transform.position.x, player.transform.position.z) : "-";
+			GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  scene {0}  xp {1}  player {2}  enemies {3}  defences {4}  time {5:F2}",
-				scene, main.xp, where, GameObject.FindGameObjectsWithTag("Enemy").Length, GameObject.FindGameObjectsWithTag("Defence").Length, Time.timeScale));
-			foreach (GameObject robot in GameObject.FindGameObjectsWithTag("Enemy"))
+				scene, main.xp, where, enemies.Length, GameObject.FindGameObjectsWithTag("Defence").Length, Time.timeScale));
+			foreach (GameObject robot in enemies)
 				if (robot.GetComponent<SCR_enemy>().targetable) output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  robot {0} at {1:F2} {2:F2}",
 					robotType.GetValue(robot.GetComponent<SCR_enemy>()), robot.transform.position.x, robot.transform.position.z));
 		}
