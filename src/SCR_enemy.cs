@@ -424,12 +424,12 @@ public class SCR_enemy : MonoBehaviour
             float distO = Vector2.Distance(new Vector2(pos.x, pos.z), new Vector2(0,0));
             if(distO < barrierRadius+hitRadius)
             {
-                Vector3 moveB = Vector3.zero-pos;
+                Vector3 moveB = new Vector3(-pos.x, 0, -pos.z);
                 float dist    = moveB.magnitude;
                 moveB     /= dist;
-                // Pushes pos out along the line from the origin to 0.05 beyond barrierRadius +
-                // hitRadius.
-                pos       = moveB*(barrierRadius+hitRadius+0.05f)*-1;
+                // Pushes pos out along the ground from the origin to 0.05 beyond barrierRadius +
+                // hitRadius, at the same height.
+                pos       = moveB*(barrierRadius+hitRadius+0.05f)*-1+Vector3.up*pos.y;
                 if(com == 0)
                 {
                     speed.x   = speed.x*-0.75f;

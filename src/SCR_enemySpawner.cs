@@ -314,6 +314,7 @@ public class SCR_enemySpawner : MonoBehaviour {
 			dir[i] = dummyObj.transform.rotation;
 		}
 		for (int i = 0; i < posNum; i++) generateEnemy(6, pos[i], dir[i]);
+		Destroy(dummyObj);
 	}
 	public void Update() {
 		if (spawnOn) updateSpawn();

@@ -48,7 +48,7 @@ public class SCR_levelSetup : MonoBehaviour {
 		mapSize *= scale;
 		
 		//level terrain
-		GameObject terrainClone = (GameObject)Instantiate(terrainObj, Vector3.zero, new Quaternion(0f, 0f, 0f, 0f));
+		GameObject terrainClone = (GameObject)Instantiate(terrainObj, Vector3.zero, Quaternion.identity);
 		terrainClone.GetComponent<SCR_terrain>().startUp(level, scale);
 		// edge is half the playable size, 9 × 6.75, so walls sit at ±edge.
 		edge = new Vector2(mapSize.x*.5f, mapSize.y*.5f);

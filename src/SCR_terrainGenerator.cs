@@ -9,7 +9,7 @@ public class SCR_terrainGenerator : MonoBehaviour {
 	public float terrainScale = 4.5f;
 	
 	public void generate(int level) {
-		GameObject terrainClone = (GameObject)Instantiate(terrainObj, Vector3.zero, new Quaternion(0f, 0f, 0f, 0f));
+		GameObject terrainClone = (GameObject)Instantiate(terrainObj, Vector3.zero, Quaternion.identity);
 		terrainClone.GetComponent<SCR_terrain>().startUp(level, terrainScale);
 	}
 }

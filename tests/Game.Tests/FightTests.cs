@@ -164,7 +164,15 @@ public class FightTests
 		}, 12);
 		Assert.Equal(before - 50 * attacks.Sum(), Hp(dome));
 		Assert.True(trails);
-		foreach (SCR_enemy m in melee) Defeat(m);
+		// one beaten from outside flies in over the dome, and the barrier keeps it out on the ground
+		melee[0].hit(9999, 0, new Vector3(-12, 0, 0), 8, TestGame.Player, 0);
+		game.Until(() =>
+		{
+			Vector3 p = melee[0].transform.position;
+			Assert.True(new Vector2(p.x, p.z).magnitude > 0.85f + 0.45f, "inside the barrier at height " + p.y);
+			return !melee[0];
+		}, 6);
+		foreach (SCR_enemy m in melee) if (m) Defeat(m);
 
 		before = Hp(dome);
 		TestGame.Robot(5, new Vector3(0, 0, -7));
