@@ -151,7 +151,7 @@ public class SCR_enemySpawner : MonoBehaviour {
 	}
 	void waveSetup(int level) {
 		
-		int difficulty = ((SCR_main)GameObject.FindWithTag("Main").GetComponent(typeof(SCR_main))).difficulty;
+		int difficulty = GameObject.FindWithTag("Main").GetComponent<SCR_main>().difficulty;
 		float intervalInitial;
 		float intervalAdjust;
 		int stockInitial;
@@ -278,7 +278,7 @@ public class SCR_enemySpawner : MonoBehaviour {
 			spawnInterval[0] = 3;
 		}
 		
-		((SCR_level)GetComponent(typeof(SCR_level))).@event(9);
+		GetComponent<SCR_level>().@event(9);
 		startWave(0);
 	}
 	public void startWave(int newWave) {
@@ -405,7 +405,7 @@ public class SCR_enemySpawner : MonoBehaviour {
 		if (enemyStock[wave] > 0) {
 			if (enemyTotal < enemyLimit[wave]) {
 				GameObject g = (GameObject)Instantiate(enemyObj[type], pos, new Quaternion(0,0,0,0));
-				((SCR_enemy)g.GetComponent(typeof(SCR_enemy))).startUp(type, enemyTex[type], dir, edge);
+				g.GetComponent<SCR_enemy>().startUp(type, enemyTex[type], dir, edge);
 				enemyStock[wave]--;
 				enemyTotal++;
 			}
@@ -429,18 +429,18 @@ public class SCR_enemySpawner : MonoBehaviour {
 		GameObject g;
 		// The wave clears only when nothing is alive and nothing is left to spawn.
 		if (enemyTotal == 0 && enemyStock[wave] == 0) {
-			if (!((SCR_level)GetComponent(typeof(SCR_level))).gameover) {
+			if (!GetComponent<SCR_level>().gameover) {
 				g = (GameObject)Instantiate(camDynamicObj, Vector3.zero, new Quaternion(0,0,0,0));
-				((SCR_camDynamic)g.GetComponent(typeof(SCR_camDynamic))).startUp(attackType, victor.transform, enemy.transform);
-				((SCR_ninjaControl)player.GetComponent(typeof(SCR_ninjaControl))).alive = false;
+				g.GetComponent<SCR_camDynamic>().startUp(attackType, victor.transform, enemy.transform);
+				player.GetComponent<SCR_ninjaControl>().alive = false;
 				spawnOn = false;
 				doubleSound = true;
 				
 				if (level > 0) {
-					((SCR_level)GetComponent(typeof(SCR_level))).@event(0);
+					GetComponent<SCR_level>().@event(0);
 				} else {
-					((SCR_level)GetComponent(typeof(SCR_level))).@event(8);
-					((SCR_tutorial)GetComponent(typeof(SCR_tutorial))).waveCleared();
+					GetComponent<SCR_level>().@event(8);
+					GetComponent<SCR_tutorial>().waveCleared();
 				}
 			}
 		}
@@ -461,13 +461,13 @@ public class SCR_enemySpawner : MonoBehaviour {
 		for (int i = 1; i < explodeObj.Length; i++) {
 			GameObject g = (GameObject)Instantiate(explodeObj[i], pos, new Quaternion(0,0,0,0));
 			if (i == 1 || i == 2) {
-				((ParticleEmitter)g.GetComponent(typeof(ParticleEmitter))).minSize = ((ParticleEmitter)g.GetComponent(typeof(ParticleEmitter))).minSize * es;
-				((ParticleEmitter)g.GetComponent(typeof(ParticleEmitter))).maxSize = ((ParticleEmitter)g.GetComponent(typeof(ParticleEmitter))).maxSize * es;
+				g.GetComponent<ParticleEmitter>().minSize = g.GetComponent<ParticleEmitter>().minSize * es;
+				g.GetComponent<ParticleEmitter>().maxSize = g.GetComponent<ParticleEmitter>().maxSize * es;
 				if (i == 1) {
-					Vector3 worldVelocity = ((ParticleEmitter)g.GetComponent(typeof(ParticleEmitter))).worldVelocity;
+					Vector3 worldVelocity = g.GetComponent<ParticleEmitter>().worldVelocity;
 					worldVelocity.y = worldVelocity.y * es;
-					((ParticleEmitter)g.GetComponent(typeof(ParticleEmitter))).worldVelocity = worldVelocity;
-					((ParticleEmitter)g.GetComponent(typeof(ParticleEmitter))).rndVelocity = ((ParticleEmitter)g.GetComponent(typeof(ParticleEmitter))).rndVelocity * es;
+					g.GetComponent<ParticleEmitter>().worldVelocity = worldVelocity;
+					g.GetComponent<ParticleEmitter>().rndVelocity = g.GetComponent<ParticleEmitter>().rndVelocity * es;
 				}
 			}
 		}
@@ -489,7 +489,7 @@ public class SCR_enemySpawner : MonoBehaviour {
 			p = Random.Range(25f, 85f);
 			dummyObj.transform.Rotate(Vector3.right * -p);
 			m = (GameObject)Instantiate(explodeObj[0], pos, new Quaternion(0,0,0,0));
-			((SCR_scrapMetal)m.GetComponent(typeof(SCR_scrapMetal))).startUp(dummyObj.transform.forward, scrapMesh[t], scrapTex);
+			m.GetComponent<SCR_scrapMetal>().startUp(dummyObj.transform.forward, scrapMesh[t], scrapTex);
 		}
 		playSound(0, pos.x);
 		
@@ -500,10 +500,10 @@ public class SCR_enemySpawner : MonoBehaviour {
 		offset *= sc;
 		pos.y -= offset;
 		GameObject gg = (GameObject)Instantiate(impactObj, pos, new Quaternion(0,0,0,0));
-		((ParticleEmitter)gg.GetComponent(typeof(ParticleEmitter))).minSize *= sc;
-		((ParticleEmitter)gg.GetComponent(typeof(ParticleEmitter))).maxSize *= sc;
-		((ParticleEmitter)gg.GetComponent(typeof(ParticleEmitter))).worldVelocity *= sc;
-		((ParticleEmitter)gg.GetComponent(typeof(ParticleEmitter))).rndVelocity *= sc;
+		gg.GetComponent<ParticleEmitter>().minSize *= sc;
+		gg.GetComponent<ParticleEmitter>().maxSize *= sc;
+		gg.GetComponent<ParticleEmitter>().worldVelocity *= sc;
+		gg.GetComponent<ParticleEmitter>().rndVelocity *= sc;
 		
 		// Impact types 0 to 2 map to the light, medium and heavy impact sounds.
 		playSound(type + 2, pos.x);
@@ -525,7 +525,7 @@ public class SCR_enemySpawner : MonoBehaviour {
 			if (sndCD[i] == 3) {
 				sndCD[i] = 0;
 				if (sndOn[i] > 0) {
-					((SCR_soundStack)SND[i].GetComponent(typeof(SCR_soundStack))).playRandomDist(sndX[i]);
+					SND[i].GetComponent<SCR_soundStack>().playRandomDist(sndX[i]);
 					sndOn[i] = 0;
 				}
 			}

@@ -17,15 +17,15 @@ public class SCR_enemyTarget : MonoBehaviour {
 	/// If several of these components are present, the later check decides the type.
 	/// </summary>
 	public void Awake() {
-		if ((SCR_dome)GetComponent(typeof(SCR_dome))) {
+		if (GetComponent<SCR_dome>()) {
 			type = 0;
 			hp = 50;
 		}
-		if ((SCR_ai)GetComponent(typeof(SCR_ai))) {
+		if (GetComponent<SCR_ai>()) {
 			type = 1;
 			hp = 1;
 		}
-		if ((SCR_soldier)GetComponent(typeof(SCR_soldier))) {
+		if (GetComponent<SCR_soldier>()) {
 			type = 2;
 			hp = 100;
 		}
@@ -53,23 +53,23 @@ public class SCR_enemyTarget : MonoBehaviour {
 			// States only advance, and one large hit can cross both thresholds in the same call.
 			if (hpState == 0 && hp < hpLimit[0]) {
 				hpState = 1;
-				if (type == 0) ((SCR_dome)GetComponent(typeof(SCR_dome))).@event(1);
+				if (type == 0) GetComponent<SCR_dome>().@event(1);
 			}
 			if (hpState == 1 && hp < hpLimit[1]) {
 				hpState = 2;
-				if (type == 0) ((SCR_dome)GetComponent(typeof(SCR_dome))).@event(2);
-				if (type == 2) ((SCR_soldier)GetComponent(typeof(SCR_soldier))).@event(0);
+				if (type == 0) GetComponent<SCR_dome>().@event(2);
+				if (type == 2) GetComponent<SCR_soldier>().@event(0);
 			}
 			if (hp <= 0) {
 				hp = 0;
 				targetable = false;
 				
-				if (type == 0) ((SCR_dome)GetComponent(typeof(SCR_dome))).@event(0);
-				if (type == 1) ((SCR_ai)GetComponent(typeof(SCR_ai))).hit(hitOrigin);
-				if (type == 2) ((SCR_soldier)GetComponent(typeof(SCR_soldier))).@event(1);
+				if (type == 0) GetComponent<SCR_dome>().@event(0);
+				if (type == 1) GetComponent<SCR_ai>().hit(hitOrigin);
+				if (type == 2) GetComponent<SCR_soldier>().@event(1);
 			} else {
-				if (type == 0) ((SCR_dome)GetComponent(typeof(SCR_dome))).hit(hitOrigin);
-				if (type == 2) ((SCR_soldier)GetComponent(typeof(SCR_soldier))).hit(hitOrigin);
+				if (type == 0) GetComponent<SCR_dome>().hit(hitOrigin);
+				if (type == 2) GetComponent<SCR_soldier>().hit(hitOrigin);
 			}
 		}
 	}

@@ -34,7 +34,7 @@ public class SCR_flamethrower : MonoBehaviour {
 		}
 		// retract
 		if (action == 2) {
-			if (actionCounter >= 0.95f) ((SCR_main)GameObject.FindWithTag("Main").GetComponent(typeof(SCR_main))).destroyObj(gameObject);
+			if (actionCounter >= 0.95f) GameObject.FindWithTag("Main").GetComponent<SCR_main>().destroyObj(gameObject);
 		}
 	}
 	
@@ -43,7 +43,7 @@ public class SCR_flamethrower : MonoBehaviour {
 		if (action < 2) {
 			action = 2;
 			actionCounter = 0;
-			((ParticleEmitter)GetComponent(typeof(ParticleEmitter))).emit = false;
+			GetComponent<ParticleEmitter>().emit = false;
 		}
 	}
 	
@@ -56,16 +56,16 @@ public class SCR_flamethrower : MonoBehaviour {
 			float ang;
 			
 			for (int j = 0; j < defences.Length; j++) {
-				if ((SCR_enemyTarget)defences[j].GetComponent(typeof(SCR_enemyTarget)) && ((SCR_enemyTarget)defences[j].GetComponent(typeof(SCR_enemyTarget))).targetable) {
+				if (defences[j].GetComponent<SCR_enemyTarget>() && defences[j].GetComponent<SCR_enemyTarget>().targetable) {
 					// Range is measured on the XZ plane and widened by the defence radius at both
 					// ends. The angle check below uses the full 3D direction.
 					dist = Vector2.Distance(new Vector2(defences[j].transform.position.x, defences[j].transform.position.z), new Vector2(transform.position.x, transform.position.z));
-					if (dist > attackRange[0] - ((SCR_defence)defences[j].GetComponent(typeof(SCR_defence))).radius && dist < attackRange[1] + ((SCR_defence)defences[j].GetComponent(typeof(SCR_defence))).radius) {
+					if (dist > attackRange[0] - defences[j].GetComponent<SCR_defence>().radius && dist < attackRange[1] + defences[j].GetComponent<SCR_defence>().radius) {
 						dir = defences[j].transform.position - transform.position;
 						forw = transform.forward;
 						ang = Vector3.Angle(dir, forw);
 						// The hit origin is flattened to ground height.
-						if (ang < attackAngle) ((SCR_enemyTarget)defences[j].GetComponent(typeof(SCR_enemyTarget))).hit(attackPower, new Vector3(transform.position.x, 0, transform.position.z));
+						if (ang < attackAngle) defences[j].GetComponent<SCR_enemyTarget>().hit(attackPower, new Vector3(transform.position.x, 0, transform.position.z));
 					}
 				}
 			}

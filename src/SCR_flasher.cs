@@ -12,7 +12,7 @@ public class SCR_flasher : MonoBehaviour {
 	int flashType;
 	
 	public void Awake() {
-		counterMult = ((SCR_main)GameObject.FindWithTag("Main").GetComponent(typeof(SCR_main))).counterMult;
+		counterMult = GameObject.FindWithTag("Main").GetComponent<SCR_main>().counterMult;
 	}
 	
 	public void Update() {

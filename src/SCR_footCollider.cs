@@ -18,7 +18,7 @@ public class SCR_footCollider : MonoBehaviour {
 
     // Use this for initialization
     public new virtual void Awake() {
-        int level = ((SCR_main)GameObject.FindWithTag("Main").GetComponent(typeof(SCR_main))).level;
+        int level = GameObject.FindWithTag("Main").GetComponent<SCR_main>().level;
         // Levels 2 to 6 inclusive use slot 1.
         if(level >= 2 && level <= 6) {
             this.soundSlot = 1;
@@ -38,7 +38,7 @@ public class SCR_footCollider : MonoBehaviour {
        else {
             if (((UnityEngine.Component)this).transform.position.y<this.threshold) {
                 this.makeDust(speed);
-                ((SCR_sound)((UnityEngine.Component)this).GetComponent(typeof(SCR_sound))).playSound(this.soundSlot);
+                ((UnityEngine.Component)this).GetComponent<SCR_sound>().playSound(this.soundSlot);
                 this.collided = true;
       }
       }
@@ -47,7 +47,7 @@ public class SCR_footCollider : MonoBehaviour {
     public virtual void makeDust(UnityEngine.Vector3 speed) {
         // The puff sits at height 0.05, and a speed of (5,0,0) shifts its velocity by (-1,0,0).
         UnityEngine.GameObject dust = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.dustObj,new UnityEngine.Vector3(((UnityEngine.Component)this).transform.position.x,0.05f,((UnityEngine.Component)this).transform.position.z),new UnityEngine.Quaternion(0,0,0,0));
-        ((UnityEngine.ParticleEmitter)dust.GetComponent(typeof(UnityEngine.ParticleEmitter))).worldVelocity = ((UnityEngine.ParticleEmitter)dust.GetComponent(typeof(UnityEngine.ParticleEmitter))).worldVelocity-speed*0.20f;
+        dust.GetComponent<UnityEngine.ParticleEmitter>().worldVelocity = dust.GetComponent<UnityEngine.ParticleEmitter>().worldVelocity-speed*0.20f;
    }
     
     public virtual void Main() {

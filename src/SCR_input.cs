@@ -36,7 +36,7 @@ public class SCR_input : MonoBehaviour
 		if(alive)
 		{
 			bool controlAllowed = true; //no control when paused
-			if(GetComponent(typeof(SCR_pauser)) && ((SCR_pauser)GetComponent(typeof(SCR_pauser))).paused) controlAllowed = false;
+			if(GetComponent<SCR_pauser>() && GetComponent<SCR_pauser>().paused) controlAllowed = false;
 			
 			if(controlAllowed)
 			{
@@ -54,7 +54,7 @@ public class SCR_input : MonoBehaviour
 				//Find the player object to enable control call
 				if(GameObject.FindWithTag("Player")) player = GameObject.FindWithTag("Player");
 				// Starts unpaused, and all defences are re-enabled every time startUp completes.
-				if(GetComponent(typeof(SCR_pauser))) ((SCR_pauser)GetComponent(typeof(SCR_pauser))).@event(0);
+				if(GetComponent<SCR_pauser>()) GetComponent<SCR_pauser>().@event(0);
 				defenceAllowed = new bool[3]{true, true, true}; //all player defences available
 				alive = true;
 			}
@@ -115,11 +115,11 @@ public class SCR_input : MonoBehaviour
 				if(touched) touched = false;
 			}
 			// In lock mode the ninja follows the cursor even with no button held.
-			if(((SCR_main)GetComponent(typeof(SCR_main))).controlType==0) touched = true;//Sends mouse to ninja each frame constantly when in lock mode
+			if(GetComponent<SCR_main>().controlType==0) touched = true;//Sends mouse to ninja each frame constantly when in lock mode
 			if(touched) touchPoint = ray.GetPoint(impactPointDepth);
 		}
 		
-		if(player) ((SCR_ninjaControl)player.GetComponent(typeof(SCR_ninjaControl))).touchInput(touched,touchPoint);
+		if(player) player.GetComponent<SCR_ninjaControl>().touchInput(touched,touchPoint);
 	}
 
 	private void updateKey()
@@ -134,14 +134,14 @@ public class SCR_input : MonoBehaviour
 			// both steers and places defence 0.
 			for(int i = 0; i < 3; i++) //Defence Positions are 0,1,2
 			{ 
-				if(Input.GetButton(keyStr[i]) || (((SCR_main)GetComponent(typeof(SCR_main))).controlType==0 && Input.GetMouseButton(i)))
+				if(Input.GetButton(keyStr[i]) || (GetComponent<SCR_main>().controlType==0 && Input.GetMouseButton(i)))
 				{
 					// keyPressed gives one call per press; holding the key does not repeat the
 					// defence.
 					if(!keyPressed[i])
 					{
 						keyPressed[i] = true;
-						if(Time.timeScale > 0 && defenceAllowed[i]) ((SCR_ninjaControl)player.GetComponent(typeof(SCR_ninjaControl))).placeDefence(i);
+						if(Time.timeScale > 0 && defenceAllowed[i]) player.GetComponent<SCR_ninjaControl>().placeDefence(i);
 					}
 				}
 				else 
@@ -158,7 +158,7 @@ public class SCR_input : MonoBehaviour
 			{
 				keyPressed[3] = true;
 				// Pause is honoured only in scene 1 and once pauseCD has run down.
-				if(((SCR_main)GetComponent(typeof(SCR_main))).scene==1 && pauseCD == 0) ((SCR_level)GameObject.FindWithTag("GameController").GetComponent(typeof(SCR_level))).pauseEvent(1);//pause
+				if(GetComponent<SCR_main>().scene==1 && pauseCD == 0) GameObject.FindWithTag("GameController").GetComponent<SCR_level>().pauseEvent(1);//pause
 			}
 		}
 		else 
@@ -180,16 +180,16 @@ public class SCR_input : MonoBehaviour
 		{
 			if(cl.Length > 0)
 			{
-				if(com==0) ((SCR_option)op.GetComponent(typeof(SCR_option))).highlight(0,new Vector2(mousePoint.x,mousePoint.y));//Used to locate option selected
+				if(com==0) op.GetComponent<SCR_option>().highlight(0,new Vector2(mousePoint.x,mousePoint.y));//Used to locate option selected
 				if(com==1)
 				{
 					// t counts every option that takes the click.
-					t += ((SCR_option)op.GetComponent(typeof(SCR_option))).highlight(1,new Vector2(mousePoint.x,mousePoint.y));
+					t += op.GetComponent<SCR_option>().highlight(1,new Vector2(mousePoint.x,mousePoint.y));
 				}
-				if(com==2) ((SCR_option)op.GetComponent(typeof(SCR_option))).@event(0);
-				if(com==3) ((SCR_option)op.GetComponent(typeof(SCR_option))).@event(1);
-				if(com==4) ((SCR_option)op.GetComponent(typeof(SCR_option))).@event(2);
-				if(com==5) ((SCR_option)op.GetComponent(typeof(SCR_option))).setScale();
+				if(com==2) op.GetComponent<SCR_option>().@event(0);
+				if(com==3) op.GetComponent<SCR_option>().@event(1);
+				if(com==4) op.GetComponent<SCR_option>().@event(2);
+				if(com==5) op.GetComponent<SCR_option>().setScale();
 			}
 		}
 		
@@ -203,8 +203,8 @@ public class SCR_input : MonoBehaviour
 		
 		foreach(GameObject tb in cl)
 		{
-			if(com==0) ((SCR_textBox)tb.GetComponent(typeof(SCR_textBox))).touched();//Used to locate option selected
-			if(com==1) ((SCR_textBox)tb.GetComponent(typeof(SCR_textBox))).setScale();
+			if(com==0) tb.GetComponent<SCR_textBox>().touched();//Used to locate option selected
+			if(com==1) tb.GetComponent<SCR_textBox>().setScale();
 		}
 	}
 
@@ -212,6 +212,6 @@ public class SCR_input : MonoBehaviour
 	{
 		alive = false;
 		player = null;
-		if(GetComponent(typeof(SCR_pauser))) ((SCR_pauser)GetComponent(typeof(SCR_pauser))).@event(0); //no pause during finish moments
+		if(GetComponent<SCR_pauser>()) GetComponent<SCR_pauser>().@event(0); //no pause during finish moments
 	}
 }

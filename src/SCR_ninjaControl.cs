@@ -107,8 +107,8 @@ public class SCR_ninjaControl : MonoBehaviour
 		GameObject mainObj = GameObject.FindWithTag("Main");
 		// The shadow is spawned far below the arena and only placed under the ninja by
 		// updateShadePos.
-		shade = (GameObject)Instantiate ( ((SCR_main)mainObj.GetComponent(typeof (SCR_main))).shadowObj, new Vector3(0, -100, 0), new Quaternion (0, 0, 0, 0) );
-		((SCR_shadow)shade.GetComponent(typeof(SCR_shadow))).startUp(7.15f);
+		shade = (GameObject)Instantiate ( mainObj.GetComponent<SCR_main>().shadowObj, new Vector3(0, -100, 0), new Quaternion (0, 0, 0, 0) );
+		shade.GetComponent<SCR_shadow>().startUp(7.15f);
 		
 		SND_slashHit = transform.Find("SND_slashHit");
 		SND_voice = transform.Find("SND_voice");
@@ -125,14 +125,14 @@ public class SCR_ninjaControl : MonoBehaviour
 		isMenu = false;
 		
 		GameObject mainObj = GameObject.FindWithTag("Main");
-		int lvl = ((SCR_main)mainObj.GetComponent(typeof (SCR_main))).level;
+		int lvl = mainObj.GetComponent<SCR_main>().level;
 		int[] upgrades;
 		
 		// Level 0 uses an all-zero upgrade array, so every stat below takes its base value.
 		if (lvl > 0)
-			upgrades = ((SCR_main)mainObj.GetComponent(typeof (SCR_main))).upgrade;
+			upgrades = mainObj.GetComponent<SCR_main>().upgrade;
 		else
-			upgrades = new int[((SCR_main)mainObj.GetComponent(typeof (SCR_main))).upgrade.Length];
+			upgrades = new int[mainObj.GetComponent<SCR_main>().upgrade.Length];
 		
 		// Upgrade slots: 0-2 defence levels indexed like defenceObj, 3 extra targets per slash, 4
 		// damage, 5 speed, 8 energy gain.
@@ -173,9 +173,9 @@ public class SCR_ninjaControl : MonoBehaviour
 		acc[0] = 2.3f + hv * 0.065f;
 		acc[1] = 1 / slowDistance;
 		
-		powerOrbHolder = (GameObject)Instantiate ( ((SCR_ninjaSetup)GetComponent(typeof (SCR_ninjaSetup))).powerOrbHolderObj, Vector3.zero, new Quaternion (0, 0, 0, 0) );
+		powerOrbHolder = (GameObject)Instantiate ( GetComponent<SCR_ninjaSetup>().powerOrbHolderObj, Vector3.zero, new Quaternion (0, 0, 0, 0) );
 		
-		spotLight = (GameObject)Instantiate ( ((SCR_ninjaSetup)GetComponent(typeof (SCR_ninjaSetup))).spotLightObj, Vector3.zero, new Quaternion (0, 0, 0, 0) );
+		spotLight = (GameObject)Instantiate ( GetComponent<SCR_ninjaSetup>().spotLightObj, Vector3.zero, new Quaternion (0, 0, 0, 0) );
 
 		if (lvl == 0)
 			isTutorial = true;
@@ -185,7 +185,7 @@ public class SCR_ninjaControl : MonoBehaviour
 		case 2:
 		case 4:
 		case 5:
-			spotLight.renderer.material.mainTexture = ((SCR_ninjaSetup)GetComponent(typeof (SCR_ninjaSetup))).spotLightDimTex;
+			spotLight.renderer.material.mainTexture = GetComponent<SCR_ninjaSetup>().spotLightDimTex;
 			break;
 		}
 
@@ -234,7 +234,7 @@ public class SCR_ninjaControl : MonoBehaviour
 			shimmerCD -= Time.deltaTime;
 			if (shimmerCD <= 0) {
 				shimmerCD = 0;
-				((ParticleEmitter)shimmer.GetComponent(typeof(ParticleEmitter))).emit = false;
+				shimmer.GetComponent<ParticleEmitter>().emit = false;
 			}
 		}
 	}
@@ -279,13 +279,13 @@ public class SCR_ninjaControl : MonoBehaviour
 		if (animSpeed1 > 1.5f)
 			animSpeed1 = 1.5f;
 		
-		((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).setAnimSpeed(1, animSpeed1);
+		GetComponent<SCR_ninjaAnim>().setAnimSpeed(1, animSpeed1);
 		
 		float animSpeed2 = speedMag * 0.09f;
 		if (animSpeed2 > 2.3f)
 			animSpeed2 = 2.3f;
 		
-		((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).setAnimSpeed(2, animSpeed2);
+		GetComponent<SCR_ninjaAnim>().setAnimSpeed(2, animSpeed2);
 		}
 		
 		//footstep control
@@ -298,22 +298,22 @@ public class SCR_ninjaControl : MonoBehaviour
 
 			if (attacking == 0)
 			if (steer)
-				((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).playAnim(3);
+				GetComponent<SCR_ninjaAnim>().playAnim(3);
 			else
 			if (wallHugging == false || (wallHugging == true && speedMag > 9.0f)) { 
 				if (moveCD == 0)
-					((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).playAnim(2);
+					GetComponent<SCR_ninjaAnim>().playAnim(2);
 				else
-					((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).playAnim(1);
+					GetComponent<SCR_ninjaAnim>().playAnim(1);
 			} else
-				((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).playAnim(1);
+				GetComponent<SCR_ninjaAnim>().playAnim(1);
 		}
 				
 		if (moving == false && attacking == 0)
 			if (stopCD > 0)
-				((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).playAnim(1);
+				GetComponent<SCR_ninjaAnim>().playAnim(1);
 			else
-				((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).playAnim(0);
+				GetComponent<SCR_ninjaAnim>().playAnim(0);
 			 
 		float m_distance = Vector2.Distance(new Vector2(posFollow.x, posFollow.z), new Vector2(pos.x, pos.z));
 		// Feeds the follow lerp in updatePos, so the visible body catches up faster the further it
@@ -324,7 +324,7 @@ public class SCR_ninjaControl : MonoBehaviour
 	public void updateFoot()
 	{
 		for (int i = 0; i < 2; i++)
-			((SCR_footCollider)foot[i].GetComponent(typeof (SCR_footCollider))).updateFoot(speedFinal);
+			foot[i].GetComponent<SCR_footCollider>().updateFoot(speedFinal);
 	}
 	
 	void updateSpeed ()
@@ -356,12 +356,12 @@ public class SCR_ninjaControl : MonoBehaviour
 		
 		updateShadePos ();
 	
-	((SCR_powerOrbHolder)powerOrbHolder.GetComponent(typeof (SCR_powerOrbHolder))).updatePos(transform.position + Vector3.up * 0.7f);
+	powerOrbHolder.GetComponent<SCR_powerOrbHolder>().updatePos(transform.position + Vector3.up * 0.7f);
 	}
 	
 	void updateShadePos()
 	{
-		((SCR_shadow)shade.GetComponent(typeof (SCR_shadow))).updatePos(new Vector2(central.transform.position.x, central.transform.position.z));
+		shade.GetComponent<SCR_shadow>().updatePos(new Vector2(central.transform.position.x, central.transform.position.z));
 		
 		if (spotLight)
 		spotLight.transform.position = new Vector3 (central.transform.position.x, 0.005f, central.transform.position.z);
@@ -471,7 +471,7 @@ public class SCR_ninjaControl : MonoBehaviour
 		{
 			float hazmat2 = Mathf.Infinity;
 			foreach (GameObject obj2 in hazards)
-			if (((SCR_enemy)obj2.GetComponent(typeof (SCR_enemy))).targetable)
+			if (obj2.GetComponent<SCR_enemy>().targetable)
 			{
 				float m_distance = Vector2.Distance(new Vector2(obj2.transform.position.x, obj2.transform.position.z), new Vector2(transform.position.x, transform.position.z));
 				
@@ -479,7 +479,7 @@ public class SCR_ninjaControl : MonoBehaviour
 		
 				// Candidates must be within reach of the ninja and within touchRange of the touch;
 				// the one closest to the touch wins.
-				if (m_distance <= (attackRange[1] + ((SCR_enemy)obj2.GetComponent(typeof (SCR_enemy))).hitRadius) && t_distance < touchRange)
+				if (m_distance <= (attackRange[1] + obj2.GetComponent<SCR_enemy>().hitRadius) && t_distance < touchRange)
 				{
 					Vector3 target = new Vector3(obj2.transform.position.x, 0, obj2.transform.position.z) - new Vector3(touchPoint.x, 0, touchPoint.z);
 	
@@ -496,12 +496,12 @@ public class SCR_ninjaControl : MonoBehaviour
 		if (attackTarget)
 		{
 			updateAttackDir();
-			((SCR_enemy)attackTarget.GetComponent(typeof (SCR_enemy))).targeted = 1;
+			attackTarget.GetComponent<SCR_enemy>().targeted = 1;
 			// com 0 starts slash 1 and com 1 slash 2; updateAttack alternates them when chaining.
 			setAttack(com + 1);
 			
 			for (int i = 0; i < 2; i++)
-			((SCR_footCollider)foot[i].GetComponent(typeof (SCR_footCollider))).makeDust(speedFinal);
+			foot[i].GetComponent<SCR_footCollider>().makeDust(speedFinal);
 		}
 	}
 	
@@ -512,7 +512,7 @@ public class SCR_ninjaControl : MonoBehaviour
 			attackDir.transform.position = new Vector3(attackTarget.transform.position.x, 0, attackTarget.transform.position.z);
 			// Places the standing point attackRange[0] plus the enemy's hitRadius short of the
 			// enemy, on the line from the ninja.
-			attackDir.transform.position = attackDir.transform.position - attackDir.transform.forward * (((SCR_enemy)attackTarget.GetComponent(typeof (SCR_enemy))).hitRadius + attackRange[0]);
+			attackDir.transform.position = attackDir.transform.position - attackDir.transform.forward * (attackTarget.GetComponent<SCR_enemy>().hitRadius + attackRange[0]);
 			
 			rotTarget = attackDir.transform.rotation;
 			posTarget = attackDir.transform.position;
@@ -536,10 +536,10 @@ public class SCR_ninjaControl : MonoBehaviour
 		{
 		foreach (GameObject obj2 in hazards)
 		{
-			if (e == 0 && ((SCR_enemy)obj2.GetComponent(typeof (SCR_enemy))).targeted == 0 && ((SCR_enemy)obj2.GetComponent(typeof (SCR_enemy))).targetable && num < hitLimit)
+			if (e == 0 && obj2.GetComponent<SCR_enemy>().targeted == 0 && obj2.GetComponent<SCR_enemy>().targetable && num < hitLimit)
 			{
 				float m_distance = Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(obj2.transform.position.x, obj2.transform.position.z));
-				if (m_distance <= (attackRange[0] + ((SCR_enemy)obj2.GetComponent(typeof (SCR_enemy))).hitRadius + 0.05f))
+				if (m_distance <= (attackRange[0] + obj2.GetComponent<SCR_enemy>().hitRadius + 0.05f))
 				{
 					targetAngle.transform.position = new Vector3(obj2.transform.position.x, 0, obj2.transform.position.z);
 					
@@ -556,15 +556,15 @@ public class SCR_ninjaControl : MonoBehaviour
 					if (angle < 65)
 					{
 						num++;
-						((SCR_enemy)obj2.GetComponent(typeof (SCR_enemy))).targeted = num;
+						obj2.GetComponent<SCR_enemy>().targeted = num;
 					}
 				}
 			}
 			
-			if (e == 1 && ((SCR_enemy)obj2.GetComponent(typeof (SCR_enemy))).targeted > 0)
+			if (e == 1 && obj2.GetComponent<SCR_enemy>().targeted > 0)
 			{
-				hitList[((SCR_enemy)obj2.GetComponent(typeof (SCR_enemy))).targeted - 1] = obj2;
-				((SCR_enemy)obj2.GetComponent(typeof (SCR_enemy))).targeted = 0;
+				hitList[obj2.GetComponent<SCR_enemy>().targeted - 1] = obj2;
+				obj2.GetComponent<SCR_enemy>().targeted = 0;
 			}
 		}
 		if (e == 0)
@@ -584,12 +584,12 @@ public class SCR_ninjaControl : MonoBehaviour
 		slashHit = false;
 		slashHitCounter = 0;
 		
-		((SCR_sound)katana.GetComponent(typeof (SCR_sound))).playSound(attacking - 1);
-		((SCR_sound)SND_voice.GetComponent(typeof (SCR_sound))).playRandom();
+		katana.GetComponent<SCR_sound>().playSound(attacking - 1);
+		SND_voice.GetComponent<SCR_sound>().playRandom();
 		
 		slashSpeed = 0.1f;
-		((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).setAnimSpeed(attacking + 3, slashSpeed);
-		((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).playAnim(attacking + 3);
+		GetComponent<SCR_ninjaAnim>().setAnimSpeed(attacking + 3, slashSpeed);
+		GetComponent<SCR_ninjaAnim>().playAnim(attacking + 3);
 		
 		createSlashTrail(0.375f);
 	}
@@ -654,7 +654,7 @@ public class SCR_ninjaControl : MonoBehaviour
 				getHitList();
 				bool any = false;
 				for (int i = 0; i < hitList.Length; i++)
-				if (((SCR_enemy)hitList[i].GetComponent(typeof (SCR_enemy))).targetable)
+				if (hitList[i].GetComponent<SCR_enemy>().targetable)
 				{
 					GameObject spark = (GameObject)Instantiate ( hitSparkObj, new Vector3 (transform.position.x, 0, transform.position.z), new Quaternion (0, 0, 0, 0) );
 					spark.transform.LookAt(new Vector3(hitList[i].transform.position.x, 0, hitList[i].transform.position.z));
@@ -662,23 +662,23 @@ public class SCR_ninjaControl : MonoBehaviour
 					// The spark sits 1.15 toward the enemy and 0.7 above the floor.
 					spark.transform.position += spark.transform.forward * 1.15f + Vector3.up * 0.7f;
 					
-					((SCR_enemy)hitList[i].GetComponent(typeof (SCR_enemy))).hit(slashDamage, 6.0f, new Vector3(transform.position.x, 0, transform.position.z), attacking - 1 , gameObject, i);
+					hitList[i].GetComponent<SCR_enemy>().hit(slashDamage, 6.0f, new Vector3(transform.position.x, 0, transform.position.z), attacking - 1 , gameObject, i);
 					// Energy is granted per targetable enemy hit, so multi-hits fill orbs faster.
-					addEnergy(((SCR_enemy)hitList[i].GetComponent(typeof (SCR_enemy))).energy);
+					addEnergy(hitList[i].GetComponent<SCR_enemy>().energy);
 					any = true;
 				}
 				
 				if (any)
 				{
-				((SCR_katana)katana.GetComponent(typeof (SCR_katana))).glow(2);
+				katana.GetComponent<SCR_katana>().glow(2);
 			
-				((SCR_sound)SND_slashHit.GetComponent(typeof (SCR_sound))).playRandom();
+				SND_slashHit.GetComponent<SCR_sound>().playRandom();
 				}
 				
 				attackTarget = null;
 			}
 		}
-		((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).setAnimSpeed(attacking + 3, slashSpeed);
+		GetComponent<SCR_ninjaAnim>().setAnimSpeed(attacking + 3, slashSpeed);
 	}
 	
 	void setAction(int com)
@@ -705,8 +705,8 @@ public class SCR_ninjaControl : MonoBehaviour
 		{
 			Vector3 defencePos = new Vector3(hand.transform.position.x, 0, hand.transform.position.z);
 			GameObject newDefence = (GameObject)Instantiate ( defenceObj[1], defencePos, transform.rotation );
-			((SCR_torrentGun)newDefence.GetComponent(typeof (SCR_torrentGun))).startUp(defenceLevel[1]);
-			((SCR_sound)hand.GetComponent(typeof (SCR_sound))).playSound(0);
+			newDefence.GetComponent<SCR_torrentGun>().startUp(defenceLevel[1]);
+			hand.GetComponent<SCR_sound>().playSound(0);
 			action++;
 		}
 		if (action == 3 && actionCounter >= 0.6f)
@@ -724,9 +724,9 @@ public class SCR_ninjaControl : MonoBehaviour
 		{
 			Vector3 defencePos = transform.position + transform.forward * 0.45f;
 			GameObject newDefence = (GameObject)Instantiate ( defenceObj[0], defencePos, transform.rotation );
-			((SCR_soldier)newDefence.GetComponent(typeof (SCR_soldier))).startUp(edge);
-			((SCR_enemyTarget)newDefence.GetComponent(typeof (SCR_enemyTarget))).setMaxHP(280 + defenceLevel[0] * 120);
-			((SCR_sound)hand.GetComponent(typeof (SCR_sound))).playSound(0);
+			newDefence.GetComponent<SCR_soldier>().startUp(edge);
+			newDefence.GetComponent<SCR_enemyTarget>().setMaxHP(280 + defenceLevel[0] * 120);
+			hand.GetComponent<SCR_sound>().playSound(0);
 			action++;
 		}
 		if (action == 7 && actionCounter >= 0.6f)
@@ -748,17 +748,17 @@ public class SCR_ninjaControl : MonoBehaviour
 		if (action == 12 && actionCounter >= 0.45f)
 		{
 			//set main slash speed from animation event
-			((SCR_sound)katana.GetComponent(typeof (SCR_sound))).playSound(0);
+			katana.GetComponent<SCR_sound>().playSound(0);
 			
-			((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).@event(0);
+			GetComponent<SCR_ninjaAnim>().@event(0);
 			action++;
 		}
 		if (action == 13 && actionCounter >= 0.7f)
 		{
 			Vector3 defencePos = transform.position + transform.forward * 0.7f;
 			GameObject newDefence = (GameObject)Instantiate ( defenceObj[2], defencePos, transform.rotation );
-			((SCR_windBlast)newDefence.GetComponent(typeof (SCR_windBlast))).startUp(defenceLevel[2], gameObject);
-			((SCR_shaker)(GameObject.FindWithTag("MainCamera")).GetComponent(typeof(SCR_shaker))).shake(1.2f);
+			newDefence.GetComponent<SCR_windBlast>().startUp(defenceLevel[2], gameObject);
+			GameObject.FindWithTag("MainCamera").GetComponent<SCR_shaker>().shake(1.2f);
 			action++;
 		}
 		if (action == 14 && actionCounter >= 1.85f)
@@ -784,25 +784,25 @@ public class SCR_ninjaControl : MonoBehaviour
 			if (com == 1)
 			{
 				setAction(1);
-				((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).playAnim(6);
+				GetComponent<SCR_ninjaAnim>().playAnim(6);
 			}
 			if (com == 2)
 			{
 				setAction(10);
-				((SCR_katana)katana.GetComponent(typeof (SCR_katana))).glow(11);
-				((SCR_sound)hand.GetComponent(typeof (SCR_sound))).playSound(1);
-				((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).playAnim(8);
+				katana.GetComponent<SCR_katana>().glow(11);
+				hand.GetComponent<SCR_sound>().playSound(1);
+				GetComponent<SCR_ninjaAnim>().playAnim(8);
 			}
 			if (com == 0)
 			{
 				setAction(5);
-				((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).playAnim(7);
+				GetComponent<SCR_ninjaAnim>().playAnim(7);
 			}
 			
 			if (isTutorial)
-				((SCR_tutorial)GameObject.FindWithTag("GameController").GetComponent(typeof (SCR_tutorial))).defencePlaced(com);
+				GameObject.FindWithTag("GameController").GetComponent<SCR_tutorial>().defencePlaced(com);
 
-			((SCR_powerOrbHolder)powerOrbHolder.GetComponent(typeof (SCR_powerOrbHolder))).addOrb(-1);
+			powerOrbHolder.GetComponent<SCR_powerOrbHolder>().addOrb(-1);
 			// One orb costs 100 energy, which keeps orbTotal in step with energy / 100 rounded
 			// down.
 			orbTotal--;
@@ -825,13 +825,13 @@ public class SCR_ninjaControl : MonoBehaviour
 		{
 			float def = Mathf.Infinity;
 			foreach (GameObject obj2 in defences)
-			if (((SCR_defence)obj2.GetComponent(typeof (SCR_defence))).alive)
+			if (obj2.GetComponent<SCR_defence>().alive)
 			{
 				// Spacing is tested at the spot 0.45 ahead, against each living defence;
 				// overlapping radii block placement.
 				Vector3 defencePos = transform.position + transform.forward * 0.45f;
 				float m_distance = Vector3.Distance(defencePos, new Vector3(obj2.transform.position.x, 0, obj2.transform.position.z));
-				if (m_distance < (((SCR_defence)obj2.GetComponent(typeof (SCR_defence))).radius + ((SCR_defence)defenceObj[com].GetComponent(typeof (SCR_defence))).radius))
+				if (m_distance < (obj2.GetComponent<SCR_defence>().radius + defenceObj[com].GetComponent<SCR_defence>().radius))
 					fin = false;
 			}
 		}
@@ -861,10 +861,10 @@ public class SCR_ninjaControl : MonoBehaviour
 		if (orbAdd > 0)
 		{
 			for (int i = 0; i < orbAdd; i++)
-			((SCR_powerOrbHolder)powerOrbHolder.GetComponent(typeof (SCR_powerOrbHolder))).addOrb(1);
+			powerOrbHolder.GetComponent<SCR_powerOrbHolder>().addOrb(1);
 			
 			orbTotal += orbAdd;
-			((SCR_flasher)mesh.GetComponent(typeof (SCR_flasher))).flash(0, 2);
+			mesh.GetComponent<SCR_flasher>().flash(0, 2);
 		}
 	}
 	
@@ -873,7 +873,7 @@ public class SCR_ninjaControl : MonoBehaviour
 		if (com == 0)
 		{
 			setAction(0);
-			((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).@event(2);
+			GetComponent<SCR_ninjaAnim>().@event(2);
 		}
 		
 		if (com == 1)
@@ -881,7 +881,7 @@ public class SCR_ninjaControl : MonoBehaviour
 			alive = true;
 			 
 			// Outside level 0, spawning in grants one orb's worth of energy.
-			if (((SCR_main)(GameObject.FindWithTag("Main").GetComponent(typeof (SCR_main)))).level > 0)
+			if (GameObject.FindWithTag("Main").GetComponent<SCR_main>().level > 0)
 				addEnergy(100);
 		}
 		
@@ -899,11 +899,11 @@ public class SCR_ninjaControl : MonoBehaviour
 			 
 		setAction(20);
 		
-		((SCR_ninjaAnim)GetComponent(typeof(SCR_ninjaAnim))).@event(3);
+		GetComponent<SCR_ninjaAnim>().@event(3);
 		}
 		 
 		if (com == 3)
-			((SCR_shadow)shade.GetComponent(typeof (SCR_shadow))).setSearch(true);
+			shade.GetComponent<SCR_shadow>().setSearch(true);
 	}
 	
 	public void setAlive(bool com)
@@ -914,11 +914,11 @@ public class SCR_ninjaControl : MonoBehaviour
 	public void createSlashTrail(float lifeSpan)
 	{
 		GameObject slash = (GameObject)Instantiate ( trailObj, Vector3.zero, new Quaternion (0, 0, 0, 0) );
-	((SCR_attackTrail)slash.GetComponent(typeof (SCR_attackTrail))).startUp(katana.transform, new Vector3(0, -0.47f, 0), lifeSpan, "blue", 0.72f);
+	slash.GetComponent<SCR_attackTrail>().startUp(katana.transform, new Vector3(0, -0.47f, 0), lifeSpan, "blue", 0.72f);
 	}
 	 
 	void startShimmer(float com) {
-		((ParticleEmitter)shimmer.GetComponent(typeof(ParticleEmitter))).emit = true;
+		shimmer.GetComponent<ParticleEmitter>().emit = true;
 		// Update turns the emitter off once this many seconds pass.
 		shimmerCD = com;
 	}

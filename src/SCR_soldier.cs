@@ -84,8 +84,8 @@ public class SCR_soldier : MonoBehaviour
 		
 		GameObject tempObj;
 		
-		tempObj = (GameObject)Instantiate((GetComponent(typeof(SCR_defenceSetup)) as SCR_defenceSetup).spawnEffectObj,new Vector3(transform.position.x,3.15f,transform.position.z),new Quaternion(0,0,0,0));
-		(GetComponent(typeof(SCR_sound)) as SCR_sound).playDist(0,transform.position.x);
+		tempObj = (GameObject)Instantiate(GetComponent<SCR_defenceSetup>().spawnEffectObj,new Vector3(transform.position.x,3.15f,transform.position.z),new Quaternion(0,0,0,0));
+		GetComponent<SCR_sound>().playDist(0,transform.position.x);
 		
 		playAnim(10);
 	}
@@ -103,7 +103,7 @@ public class SCR_soldier : MonoBehaviour
 			float dist = Vector2.Distance(new Vector2(target.transform.position.x, target.transform.position.z),new Vector2(transform.position.x, transform.position.z));
 			
 			// The drop check ignores hitRadius, unlike the acquire check in findTarget.
-			if(dist > range[1] || (target.GetComponent(typeof(SCR_enemy)) as SCR_enemy).targetable == false){
+			if(dist > range[1] || target.GetComponent<SCR_enemy>().targetable == false){
 				target = null;
 				if(action == 1)setAction(0);
 			}
@@ -111,7 +111,7 @@ public class SCR_soldier : MonoBehaviour
 		// Turning always eases toward rotTarget at a rate of 5 per second, even with no target.
 		transform.rotation = Quaternion.Slerp(transform.rotation,rotTarget,Time.deltaTime * 5);
 		// shade stays null until the drop-in creates it after one second.
-		if(shade) (shade.GetComponent(typeof(SCR_shadow)) as SCR_shadow).updatePos(new Vector2(central.transform.position.x,central.transform.position.z));
+		if(shade) shade.GetComponent<SCR_shadow>().updatePos(new Vector2(central.transform.position.x,central.transform.position.z));
 	}
 	
 	private void setAction(int com){
@@ -130,7 +130,7 @@ public class SCR_soldier : MonoBehaviour
 		}else if(action == 15){
 			//death
 			target = null;
-			(GetComponent(typeof(SCR_defence)) as SCR_defence).alive = false;
+			GetComponent<SCR_defence>().alive = false;
 			rotTarget = transform.rotation;
 			playAnim(8);
 		}
@@ -177,9 +177,9 @@ public class SCR_soldier : MonoBehaviour
 				
 				GameObject tempObj;
 				tempObj = (GameObject)Instantiate(laserObj,muzzleFlare.transform.position,muzzleFlare.transform.rotation);
-				(tempObj.GetComponent(typeof(SCR_laser)) as SCR_laser).startUp(0,gameObject,edge,3);
+				tempObj.GetComponent<SCR_laser>().startUp(0,gameObject,edge,3);
 				
-				(muzzleFlare.GetComponent(typeof(SCR_soundStack)) as SCR_soundStack).playDist(shotSndSlot,muzzleFlare.transform.position.x);
+				muzzleFlare.GetComponent<SCR_soundStack>().playDist(shotSndSlot,muzzleFlare.transform.position.x);
 				
 				if(shotTotal == 0){
 					//finish firing
@@ -197,7 +197,7 @@ public class SCR_soldier : MonoBehaviour
 		}
 		if(action == 10 && actionCounter >= 0.4f){
 			//recover
-			mesh.renderer.material.mainTexture = (lControl.GetComponent(typeof(SCR_level)) as SCR_level).soldierTex[0];
+			mesh.renderer.material.mainTexture = lControl.GetComponent<SCR_level>().soldierTex[0];
 			setAction(0);
 			// Skips most of the idle wait so a search happens soon after recovery. For example,
 			// with a limit of 1.8 only 0.225s remain.
@@ -205,7 +205,7 @@ public class SCR_soldier : MonoBehaviour
 		}
 		if(action == 15 && actionCounter >= 0.35f){
 			//death start
-			(lControl.GetComponent(typeof(SCR_enemySpawner)) as SCR_enemySpawner).createImpact(1,1,new Vector3(central.transform.position.x,transform.position.y,central.transform.position.z));
+			lControl.GetComponent<SCR_enemySpawner>().createImpact(1,1,new Vector3(central.transform.position.x,transform.position.y,central.transform.position.z));
 			// actionCounter is not reset here, so state 16's 0.6s is measured from the start of
 			// death, 0.25s after the impact.
 			action++;
@@ -218,17 +218,17 @@ public class SCR_soldier : MonoBehaviour
 		if(action == 17 && actionCounter >= 1.25f){
 			//get edge
 			pos = transform.position;
-			(shade.GetComponent(typeof(SCR_shadow)) as SCR_shadow).fadeOut();
+			shade.GetComponent<SCR_shadow>().fadeOut();
 			actionNext();
 		}
 		if(action == 18){
 			//fall
 			pos.y -= Time.deltaTime * 0.35f;
-			(GetComponent(typeof(SCR_shaker)) as SCR_shaker).shake(0.3f);
+			GetComponent<SCR_shaker>().shake(0.3f);
 			transform.position = pos;
-			float posX = transform.position.x + (GetComponent(typeof(SCR_shaker)) as SCR_shaker).shakeOffset.x;
+			float posX = transform.position.x + GetComponent<SCR_shaker>().shakeOffset.x;
 			transform.position = new Vector3(posX,transform.position.y,transform.position.z);
-			float posZ = transform.position.z + (GetComponent(typeof(SCR_shaker)) as SCR_shaker).shakeOffset.z;
+			float posZ = transform.position.z + GetComponent<SCR_shaker>().shakeOffset.z;
 			transform.position = new Vector3(transform.position.x,transform.position.y,posZ);
 			
 			colour = Mathf.MoveTowards(colour,0,Time.deltaTime * 0.5f);
@@ -237,19 +237,19 @@ public class SCR_soldier : MonoBehaviour
 			// From ground level at 0.35 per second this takes about 1.7s. Colour reaches 0 after
 			// 1s at most.
 			if(pos.y <= -0.6f){
-				(GameObject.FindWithTag("Main").GetComponent(typeof(SCR_main)) as SCR_main).destroyObj(gameObject);
-				(GetComponent(typeof(SCR_shaker)) as SCR_shaker).kill();
+				GameObject.FindWithTag("Main").GetComponent<SCR_main>().destroyObj(gameObject);
+				GetComponent<SCR_shaker>().kill();
 			}
 			
 		}
 		// Sound pan and volume follow the camera only during the drop-in.
 		if(action >=20 && action < 60){
-			(GetComponent(typeof(SCR_sound)) as SCR_sound).updateDist(transform.position.x);
+			GetComponent<SCR_sound>().updateDist(transform.position.x);
 			if(action == 20 && actionCounter >= 1){
-				shade = (GameObject)Instantiate((GameObject.FindWithTag("Main").GetComponent(typeof(SCR_main)) as SCR_main).shadowObj,new Vector3(0,0,0),new Quaternion(0,0,0,0));
-				(shade.GetComponent(typeof(SCR_shadow)) as SCR_shadow).startUp(5.65f);
-				(shade.GetComponent(typeof(SCR_shadow)) as SCR_shadow).fadeIn();
-				(shade.GetComponent(typeof(SCR_shadow)) as SCR_shadow).updatePos(new Vector2(central.transform.position.x,central.transform.position.z));
+				shade = (GameObject)Instantiate(GameObject.FindWithTag("Main").GetComponent<SCR_main>().shadowObj,new Vector3(0,0,0),new Quaternion(0,0,0,0));
+				shade.GetComponent<SCR_shadow>().startUp(5.65f);
+				shade.GetComponent<SCR_shadow>().fadeIn();
+				shade.GetComponent<SCR_shadow>().updatePos(new Vector2(central.transform.position.x,central.transform.position.z));
 				fallSpeed[0] = -0.2f;
 				actionNext();
 			}
@@ -260,11 +260,11 @@ public class SCR_soldier : MonoBehaviour
 					alpha = 1;
 					// Swaps to the opaque material once fully visible. From here on updateDisplay
 					// must use mode 1 (_Color), not _TintColor.
-					mesh.renderer.material = (GetComponent(typeof(SCR_defenceSetup)) as SCR_defenceSetup).defenceMat;
-					mesh.renderer.material.mainTexture = (GetComponent(typeof(SCR_defenceSetup)) as SCR_defenceSetup).defenceTex;
-					(mesh.GetComponent(typeof(SCR_flasher)) as SCR_flasher).flash(1,3);
+					mesh.renderer.material = GetComponent<SCR_defenceSetup>().defenceMat;
+					mesh.renderer.material.mainTexture = GetComponent<SCR_defenceSetup>().defenceTex;
+					mesh.GetComponent<SCR_flasher>().flash(1,3);
 					// Removed only after its material and texture have been read.
-					Destroy(GetComponent(typeof(SCR_defenceSetup)) as SCR_defenceSetup);
+					Destroy(GetComponent<SCR_defenceSetup>());
 					updateDisplay(1);
 					actionNext();
 				}else{
@@ -281,7 +281,7 @@ public class SCR_soldier : MonoBehaviour
 				// Snaps to y 0 so overshoot from the last frame's fall is discarded.
 				if(transform.position.y <= 0){
 					//land after falling
-					(lControl.GetComponent(typeof(SCR_enemySpawner)) as SCR_enemySpawner).createImpact(0,1,new Vector3(central.transform.position.x,transform.position.y,central.transform.position.z));
+					lControl.GetComponent<SCR_enemySpawner>().createImpact(0,1,new Vector3(central.transform.position.x,transform.position.y,central.transform.position.z));
 					
 					transform.position = new Vector3(transform.position.x,0,transform.position.z);
 					colour = 0.5f;
@@ -295,7 +295,7 @@ public class SCR_soldier : MonoBehaviour
 			}
 			if(action == 23 && actionCounter >= 0.45f){
 				//recover from landing
-				(GetComponent(typeof(SCR_enemyTarget)) as SCR_enemyTarget).targetable = true;
+				GetComponent<SCR_enemyTarget>().targetable = true;
 				setAction(0);
 				// A counter far past any limit makes the first idle frame search for a target at
 				// once.
@@ -320,9 +320,9 @@ public class SCR_soldier : MonoBehaviour
 			dist = 0;
 			
 			for (int i = 0; i < objs.Length; i++){
-				if((objs[i].GetComponent(typeof(SCR_enemy)) as SCR_enemy).targetable == true){
+				if(objs[i].GetComponent<SCR_enemy>().targetable == true){
 					dist = Vector2.Distance(new Vector2(objs[i].transform.position.x, objs[i].transform.position.z),new Vector2(transform.position.x, transform.position.z));
-					if(dist <= range[0] + (objs[i].GetComponent(typeof(SCR_enemy)) as SCR_enemy).hitRadius){
+					if(dist <= range[0] + objs[i].GetComponent<SCR_enemy>().hitRadius){
 						tempV3 = new Vector3(objs[i].transform.position.x,0,objs[i].transform.position.z) - new Vector3(transform.position.x,0,transform.position.z);
 						sqrLen = tempV3.sqrMagnitude;
 						if(sqrLen < record){
@@ -373,8 +373,8 @@ public class SCR_soldier : MonoBehaviour
 		Vector3 targetDir = new Vector3(hitOrigin.x,0,hitOrigin.z) - new Vector3(transform.position.x,0,transform.position.z);
 		rotTarget = Quaternion.LookRotation(targetDir);
 		
-		mesh.renderer.material.mainTexture = (lControl.GetComponent(typeof(SCR_level)) as SCR_level).soldierTex[1];
-		(mesh.GetComponent(typeof(SCR_flasher)) as SCR_flasher).flash(0,2);
+		mesh.renderer.material.mainTexture = lControl.GetComponent<SCR_level>().soldierTex[1];
+		mesh.GetComponent<SCR_flasher>().flash(0,2);
 	}
 	
 	/// <summary>
@@ -384,9 +384,9 @@ public class SCR_soldier : MonoBehaviour
 		if(com == 0){
 			injured = true;
 		}if(com == 1){
-			(lControl.GetComponent(typeof(SCR_level)) as SCR_level).soldierKilled();
-			mesh.renderer.material.mainTexture = (lControl.GetComponent(typeof(SCR_level)) as SCR_level).soldierTex[1];
-			(mesh.GetComponent(typeof(SCR_flasher)) as SCR_flasher).flash(0,4);
+			lControl.GetComponent<SCR_level>().soldierKilled();
+			mesh.renderer.material.mainTexture = lControl.GetComponent<SCR_level>().soldierTex[1];
+			mesh.GetComponent<SCR_flasher>().flash(0,4);
 			//death animation
 			setAction(15);
 		}
@@ -398,8 +398,8 @@ public class SCR_soldier : MonoBehaviour
 			setAction(60);
 			playAnim(12);
 			transform.position = new Vector3(0.8f, 0, -3.62f);
-			mesh.renderer.material = (GetComponent(typeof(SCR_defenceSetup)) as SCR_defenceSetup).defenceMat;
-			mesh.renderer.material.mainTexture = (GetComponent(typeof(SCR_defenceSetup)) as SCR_defenceSetup).defenceTex;
+			mesh.renderer.material = GetComponent<SCR_defenceSetup>().defenceMat;
+			mesh.renderer.material.mainTexture = GetComponent<SCR_defenceSetup>().defenceTex;
 		}else if(com == 1){
 			//look
 			setAction(70);
@@ -417,7 +417,7 @@ public class SCR_soldier : MonoBehaviour
 	
 	private void updateCutScene(){
 		if(action == 60 && actionCounter >= 0.85f){
-			(lControl.GetComponent(typeof(SCR_cutscene)) as SCR_cutscene).@event(0);
+			lControl.GetComponent<SCR_cutscene>().@event(0);
 			playAnim(17);
 			actionNext();
 		}
@@ -433,7 +433,7 @@ public class SCR_soldier : MonoBehaviour
 		}
 		if(action == 62 && actionCounter >= 0.25f){
 			playAnim(13);
-			(lControl.GetComponent(typeof(SCR_cutscene)) as SCR_cutscene).@event(1);
+			lControl.GetComponent<SCR_cutscene>().@event(1);
 			actionNext();
 		}
 		if(action == 63 && actionCounter >= 0.9f){
@@ -460,6 +460,6 @@ public class SCR_soldier : MonoBehaviour
 	}
 	
 	public void footStep(int com){
-		(mesh.GetComponent(typeof(SCR_sound)) as SCR_sound).playSound(com);
+		mesh.GetComponent<SCR_sound>().playSound(com);
 	}
 }

@@ -78,7 +78,7 @@ public class SCR_sound : MonoBehaviour{
 	public void playSound(int fxSlot) {
 		if(!main)findMain();
 		
-		if((main.GetComponent(typeof(SCR_main)) as SCR_main).fxOn){
+		if(main.GetComponent<SCR_main>().fxOn){
 			// Every new play cancels a fade-out in progress.
 			vol = 1;
 			volTarget = 1;
@@ -106,14 +106,14 @@ public class SCR_sound : MonoBehaviour{
 	}
 	
 	public void playDist(int fxSlot, float xx) {
-		if((main.GetComponent(typeof(SCR_main)) as SCR_main).fxOn){
-			volDist = (cam.GetComponent(typeof(SCR_cam)) as SCR_cam).getVolDist(xx);
+		if(main.GetComponent<SCR_main>().fxOn){
+			volDist = cam.GetComponent<SCR_cam>().getVolDist(xx);
 			playSound(fxSlot);
 		}
 	}
 	
 	public void updateDist(float xx){
-		volDist = (cam.GetComponent(typeof(SCR_cam)) as SCR_cam).getVolDist(xx);
+		volDist = cam.GetComponent<SCR_cam>().getVolDist(xx);
 		setVol();
 	}
 	

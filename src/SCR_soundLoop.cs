@@ -35,7 +35,7 @@ public class SCR_soundLoop : MonoBehaviour{
 	}
 	
 	public void playSound(){
-		if((main.GetComponent(typeof(SCR_main)) as SCR_main).fxOn){
+		if(main.GetComponent<SCR_main>().fxOn){
 			volFadeTarget = 1;
 			volFade = 1;
 			updateDist();
@@ -77,7 +77,7 @@ public class SCR_soundLoop : MonoBehaviour{
 		}
 	}
 	private void updateDist(){
-		volDist = (cam.GetComponent(typeof(SCR_cam)) as SCR_cam).getVolDist(transform.position.x);
+		volDist = cam.GetComponent<SCR_cam>().getVolDist(transform.position.x);
 	}
 	
 	private void updateVol(){
