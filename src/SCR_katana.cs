@@ -1,7 +1,4 @@
 using UnityEngine;
-using System;
-using Object = UnityEngine.Object;
-using Array = System.Array;
 
 [System.Serializable]
 public class SCR_katana : MonoBehaviour
