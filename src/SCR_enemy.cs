@@ -242,9 +242,6 @@ public class SCR_enemy : MonoBehaviour
         }
 
         // Animation data
-        var num = 8;
-        animArray   = new string[num];
-        cfSpeedArray = new float[num];
         // Index order is fixed: 0 idle, 1 walk, 2 damageLight, 3 damageHeavy, 4 leap, 5 fall, 6
         // charge or attack, 7 fire. Melee types leave 7 empty and never play it.
         animArray   = new string[] {name+"idle", name+"walk", name+"damageLight", name+"damageHeavy", name+"leap", name+"fall", string.Empty, string.Empty};
@@ -736,8 +733,7 @@ public class SCR_enemy : MonoBehaviour
     /// </summary>
     private void findTarget()
     {
-        GameObject[] objA = null;
-        objA = GameObject.FindGameObjectsWithTag("Defence");
+        GameObject[] objA = GameObject.FindGameObjectsWithTag("Defence");
         float dist;
         if(objA.Length > 0)
         {

@@ -107,7 +107,7 @@ public class SCR_enemySpawner : MonoBehaviour {
 		
 		spawnDir = new Quaternion[posNum];
 		spawnPosUsed = new int[posNum];
-		for (int i = 0; i < 8; i++) {
+		for (int i = 0; i < posNum; i++) {
 			dummyObj.transform.position = spawnPos[i];
 			dummyObj.transform.rotation = new Quaternion(0,0,0,0);
 			// Per side the total turn is 180, 270, 360 or 450 degrees, a quarter turn more for
@@ -128,18 +128,13 @@ public class SCR_enemySpawner : MonoBehaviour {
 		Destroy(dummyObj);
 		
 		// enemy group sizes
-		int groupNum = 8;
-		enemyGroupSizeMin = new int[groupNum];
-		enemyGroupSizeMax = new int[groupNum];
 		enemyGroupSizeMin = new int[] {1, 2, 3, 3, 4, 4, 5, 6};
 		enemyGroupSizeMax = new int[] {1, 3, 4, 5, 5, 6, 6, 6};
 		
 		int type = 6;
-		scrapTotal = new int[type + 1];
 		// Seven entries: the six regular types plus type 6, which startFinalWave places. The
 		// chance arrays hold only the six.
 		scrapTotal = new int[] {5, 5, 5, 6, 6, 4, 8};
-		explodeScale = new float[type + 1];
 		explodeScale = new float[] {1, 1, 1, 1.3f, 1.1f, 0.85f, 1.75f};
 		
 		enemyChance = new int[type];
@@ -356,8 +351,7 @@ public class SCR_enemySpawner : MonoBehaviour {
 		// inclusive; row 3 gives 3 to 5 enemies.
 		int groupSize = Random.Range(enemyGroupSizeMin[enemyGroupSize[type]], enemyGroupSizeMax[enemyGroupSize[type]] + 1);
 		
-		float[] angleAdjust = new float[6];
-		angleAdjust = new float[] {0, 90, 0, 45, 0, 30};
+		float[] angleAdjust = new float[] {0, 90, 0, 45, 0, 30};
 		
 		float distance = 0.8f;
 		// 360 divides evenly by every size from 1 to 6. angleAdjust is indexed by groupSize - 1,

@@ -173,8 +173,7 @@ public class SCR_input : MonoBehaviour
 	/// </summary>
 	public virtual int optionCycle( int com)//Used by multiple scripts as GUI control hub
 	{
-		GameObject[] cl = null;
-		cl = GameObject.FindGameObjectsWithTag("Option");
+		GameObject[] cl = GameObject.FindGameObjectsWithTag("Option");
 		int t = 0;
 		foreach(GameObject op in cl)
 		{
@@ -198,8 +197,7 @@ public class SCR_input : MonoBehaviour
 
 	public virtual void textBoxCycle( int com)//Used by multiple scripts as GUI control hub
 	{
-		GameObject[] cl = null;
-		cl = GameObject.FindGameObjectsWithTag("TextBox");
+		GameObject[] cl = GameObject.FindGameObjectsWithTag("TextBox");
 		
 		foreach(GameObject tb in cl)
 		{

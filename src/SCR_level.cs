@@ -123,8 +123,7 @@ public class SCR_level : MonoBehaviour {
 	
 	//	OUTLINE
 	void playMusic() {
-		int[] musicArray = new int[9];
-		musicArray = new int[] {1, 1, 1, 1, 2, 2, 2, 3, 3, 3};
+		int[] musicArray = new int[] {1, 1, 1, 1, 2, 2, 2, 3, 3, 3};
 		// level indexes a 10-entry table, so it must be 0 to 9. Levels 0-3 use track 1, 4-6 use
 		// track 2 and 7-9 use track 3.
 		main.GetComponent<SCR_main>().playMusic(musicArray[level]);
@@ -434,7 +433,7 @@ public class SCR_level : MonoBehaviour {
 			if(missilePos.y > edge.y-newEdgeLimit) missilePos.y = edge.y-newEdgeLimit;
 			if(missilePos.y < -edge.y+newEdgeLimit) missilePos.y = -edge.y+newEdgeLimit;
 			//create missile
-			GameObject missile = (GameObject)Instantiate(missileObj, new Vector3(missilePos.x, 10f, missilePos.y), Quaternion.Euler(90f, 0f, 0f));
+			Instantiate(missileObj, new Vector3(missilePos.x, 10f, missilePos.y), Quaternion.Euler(90f, 0f, 0f));
 			// This counts for the Airstrikes row in the stats.
 			airstrikes++;
 		}

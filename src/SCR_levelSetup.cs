@@ -38,8 +38,7 @@ public class SCR_levelSetup : MonoBehaviour {
 	//	OUTLINE
 	public void startUp(int level) {
 		//map size
-		int[] size = new int[2];
-		size = new int[] {6, 5};
+		int[] size = new int[] {6, 5};
 		// The outer ring of blocks is excluded. 6×5 blocks gives 4×3, times 4.5 = 18 × 13.5.
 		mapSize = new Vector2(size[0]-2, size[1]-2);
 		//map block scale

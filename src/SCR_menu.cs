@@ -49,7 +49,6 @@ public class SCR_menu : MonoBehaviour
 			main.GetComponent<SCR_main>().level = main.GetComponent<SCR_main>().demoLimit;
 			main.GetComponent<SCR_main>().saveData(0);
 		}
-		costArray = new int[7];
 		// Indexed by an upgrade's current level, giving the XP cost of its next level: at level 2
 		// the next level costs 6000. Levels run 0 to 6, and the trailing 0 is the entry for a
 		// maxed upgrade.
@@ -626,9 +625,8 @@ public class SCR_menu : MonoBehaviour
 	
 	void createKickstarter(int com)
 	{
-		var pos = new Vector2[3];
 		// Indexed by menu: 0 main, 1 options, 2 map.
-		pos = new Vector2[]{new Vector2(0.84f,0.13f),new Vector2(0.84f,0.13f),new Vector2(0.36f,0.13f)};
+		var pos = new Vector2[]{new Vector2(0.84f,0.13f),new Vector2(0.84f,0.13f),new Vector2(0.36f,0.13f)};
 		var kickstarter = (GameObject)Instantiate(main.GetComponent<SCR_gui>().optionObj, new Vector3(pos[com].x,pos[com].y,-10), new Quaternion(0,0,0,0));
 		kickstarter.GetComponent<SCR_option>().startUp(300,String.Empty,kickstarterTex,7,0);
 	}

@@ -462,8 +462,7 @@ public class SCR_ninjaControl : MonoBehaviour
 	
 	void attackCheck(int com)
 	{ //checks possibility of attack
-		GameObject[] hazards;
-		hazards = GameObject.FindGameObjectsWithTag("Enemy");
+		GameObject[] hazards = GameObject.FindGameObjectsWithTag("Enemy");
 		
 		Vector3 movTarget = Vector3.Normalize(speedTarget);
 		
@@ -521,8 +520,7 @@ public class SCR_ninjaControl : MonoBehaviour
 	
 	void getHitList()
 	{
-		GameObject[] hazards;
-		hazards = GameObject.FindGameObjectsWithTag("Enemy");
+		GameObject[] hazards = GameObject.FindGameObjectsWithTag("Enemy");
 		
 		// Slot 1 is the primary target, already marked targeted = 1 by attackCheck; extra hits
 		// take 2 up to hitLimit.
@@ -819,11 +817,9 @@ public class SCR_ninjaControl : MonoBehaviour
 	bool defenceCheck(int com)
 	{
 		bool fin = true;
-		GameObject[] defences;
-		defences = GameObject.FindGameObjectsWithTag("Defence");
+		GameObject[] defences = GameObject.FindGameObjectsWithTag("Defence");
 		if (defences.Length > 0)
 		{
-			float def = Mathf.Infinity;
 			foreach (GameObject obj2 in defences)
 			if (obj2.GetComponent<SCR_defence>().alive)
 			{

@@ -82,9 +82,7 @@ public class SCR_soldier : MonoBehaviour
 		transform.position = new Vector3(transform.position.x,1.7f,transform.position.z);
 		updateDisplay(0);
 		
-		GameObject tempObj;
-		
-		tempObj = (GameObject)Instantiate(GetComponent<SCR_defenceSetup>().spawnEffectObj,new Vector3(transform.position.x,3.15f,transform.position.z),new Quaternion(0,0,0,0));
+		Instantiate(GetComponent<SCR_defenceSetup>().spawnEffectObj,new Vector3(transform.position.x,3.15f,transform.position.z),new Quaternion(0,0,0,0));
 		GetComponent<SCR_sound>().playDist(0,transform.position.x);
 		
 		playAnim(10);
@@ -175,9 +173,8 @@ public class SCR_soldier : MonoBehaviour
 				shotCD = 0.1f;
 				shotTotal--;
 				
-				GameObject tempObj;
-				tempObj = (GameObject)Instantiate(laserObj,muzzleFlare.transform.position,muzzleFlare.transform.rotation);
-				tempObj.GetComponent<SCR_laser>().startUp(0,gameObject,edge,3);
+				GameObject laser = (GameObject)Instantiate(laserObj,muzzleFlare.transform.position,muzzleFlare.transform.rotation);
+				laser.GetComponent<SCR_laser>().startUp(0,gameObject,edge,3);
 				
 				muzzleFlare.GetComponent<SCR_soundStack>().playDist(shotSndSlot,muzzleFlare.transform.position.x);
 				
@@ -305,8 +302,7 @@ public class SCR_soldier : MonoBehaviour
 	}
 	
 	private void findTarget(){
-		GameObject[] objs = null;
-		objs = GameObject.FindGameObjectsWithTag("Enemy");
+		GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
 		
 		// Only targetable enemies within range[0] plus their hitRadius count. Of those, the
 		// nearest wins by squared ground distance. target is not cleared here, and every path into

@@ -31,7 +31,6 @@ public class SCR_sound : MonoBehaviour{
 		main = GameObject.FindWithTag("Main");
 		
 		if(randomPitch > 0){
-			pitchRange = new float[2];
 			// Pitch range is centred on 1. For example, randomPitch 0.2 gives 0.9 to 1.1.
 			pitchRange = new float[] {1 - randomPitch * 0.5f, 1 + randomPitch * 0.5f};
 		}
@@ -54,16 +53,12 @@ public class SCR_sound : MonoBehaviour{
 	
 	//playing sounds
 	public void playRandom() {
-		int com = Random.Range(0,fx.Length);
-		
-		fxCurrent = com;
+		fxCurrent = Random.Range(0,fx.Length);
 		playSound(fxCurrent);
 	}
 	
 	public void playRandomDist(float xx) {
-		int com = Random.Range(0,fx.Length);
-		
-		fxCurrent = com;
+		fxCurrent = Random.Range(0,fx.Length);
 		playDist(fxCurrent,xx);
 	}
 	

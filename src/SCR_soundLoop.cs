@@ -22,16 +22,12 @@ public class SCR_soundLoop : MonoBehaviour{
 		snd[0] = transform.Find("fx0");
 		snd[1] = transform.Find("fx1");
 		
-		int len = 1;
-		float[] tempD = new float[len];
-		float[] tempVol = new float[len];
-		
-		tempD = new float[] {0.5f};
-		tempVol = new float[] {1.0f};
+		float[] durationArray = new float[] {0.5f};
+		float[] volArray = new float[] {1.0f};
 		
 		// The tables hold one entry, so com must be 0.
-		duration = tempD[com];
-		volBase = tempVol[com];
+		duration = durationArray[com];
+		volBase = volArray[com];
 	}
 	
 	public void playSound(){

@@ -259,8 +259,7 @@ using UnityEngine;
       updateBeam();
     }
     if (action == 20){
-      GameObject exploObj = (GameObject)Instantiate(lControl.GetComponent<SCR_enemySpawner>().explodeObj[3],
-                                                                    transform.position, new Quaternion(0,0,0,0));
+      Instantiate(lControl.GetComponent<SCR_enemySpawner>().explodeObj[3], transform.position, new Quaternion(0,0,0,0));
       colourTarget = 0.15f;
       shade.GetComponent<SCR_shadow>().fadeOut();
       // Stops the lifespan check from calling setAction(20) again every frame.
@@ -277,8 +276,7 @@ using UnityEngine;
   }
 
   private void findTarget(){
-    GameObject[] targetGroup  = null;
-    targetGroup = GameObject.FindGameObjectsWithTag("Enemy");
+    GameObject[] targetGroup = GameObject.FindGameObjectsWithTag("Enemy");
     if (targetGroup.Length > 0){
       float finalDist = Mathf.Infinity;
       foreach(GameObject lCheck in targetGroup){

@@ -17,7 +17,6 @@ public class SCR_tutorial : MonoBehaviour {
   public void startUp(){
     main = GameObject.FindWithTag("Main");
     player = GameObject.FindWithTag("Player");
-    tbPos = new Vector2[1];
     tbPos = new Vector2[]{
       new Vector2(0.5f, .8f), //0
     };
