@@ -361,10 +361,10 @@ public class SCR_enemy : MonoBehaviour
     }
     private void getRotTarget()
     {
-        Vector3 tempPO = Vector3.zero;
-        if(target) tempPO = target.transform.position;
+        Vector3 targetPos = Vector3.zero;
+        if(target) targetPos = target.transform.position;
         // Yaw only. With no target the enemy faces the origin.
-        Vector3 move = new Vector3(tempPO.x, 0, tempPO.z) - new Vector3(pos.x, 0, pos.z);
+        Vector3 move = new Vector3(targetPos.x, 0, targetPos.z) - new Vector3(pos.x, 0, pos.z);
         rotTarget  = Quaternion.LookRotation(move);
     }
     private void updateMove()
@@ -733,20 +733,20 @@ public class SCR_enemy : MonoBehaviour
     /// </summary>
     private void findTarget()
     {
-        GameObject[] objA = GameObject.FindGameObjectsWithTag("Defence");
+        GameObject[] defences = GameObject.FindGameObjectsWithTag("Defence");
         float dist;
-        if(objA.Length > 0)
+        if(defences.Length > 0)
         {
             dist     = Mathf.Infinity;
-            for (int i = 0, l = objA.Length; i < l; i++)
+            for (int i = 0, l = defences.Length; i < l; i++)
             {
-                if(objA[i].GetComponent<SCR_enemyTarget>() && objA[i].GetComponent<SCR_enemyTarget>().targetable)
+                if(defences[i].GetComponent<SCR_enemyTarget>() && defences[i].GetComponent<SCR_enemyTarget>().targetable)
                 {
-                    var distVec = new Vector3(objA[i].transform.position.x, 0, objA[i].transform.position.z)-new Vector3(pos.x, 0, pos.z);
+                    var distVec = new Vector3(defences[i].transform.position.x, 0, defences[i].transform.position.z)-new Vector3(pos.x, 0, pos.z);
                     var diff = distVec.sqrMagnitude;
                     if(diff < dist)
                     {
-                        target     = objA[i].transform;
+                        target     = defences[i].transform;
                         dist       = diff;
                     }
                 }

@@ -61,8 +61,8 @@ public class SCR_enemySpawner : MonoBehaviour {
 		level = lvl;
 		edge = e;
 		
-		int num = 15;
-		SND = new Transform[num];
+		int sndNum = 15;
+		SND = new Transform[sndNum];
 		SND[0] = transform.Find("SND_enemyExplode");
 		SND[1] = transform.Find("SND_enemyDefeat");
 		SND[2] = transform.Find("SND_impactLight");
@@ -79,9 +79,9 @@ public class SCR_enemySpawner : MonoBehaviour {
 		SND[13] = transform.Find("SND_robotCry_2");
 		SND[14] = transform.Find("SND_robotCry_3");
 		
-		sndX = new float[num];
-		sndOn = new int[num];
-		sndCD = new int[num];
+		sndX = new float[sndNum];
+		sndOn = new int[sndNum];
+		sndCD = new int[sndNum];
 		
 		// spawn positions
 		float rangeX = mapUnits[0] * terrainScale * 0.5f + terrainScale * 0.5f;
@@ -131,17 +131,17 @@ public class SCR_enemySpawner : MonoBehaviour {
 		enemyGroupSizeMin = new int[] {1, 2, 3, 3, 4, 4, 5, 6};
 		enemyGroupSizeMax = new int[] {1, 3, 4, 5, 5, 6, 6, 6};
 		
-		int type = 6;
+		int typeNum = 6;
 		// Seven entries: the six regular types plus type 6, which startFinalWave places. The
 		// chance arrays hold only the six.
 		scrapTotal = new int[] {5, 5, 5, 6, 6, 4, 8};
 		explodeScale = new float[] {1, 1, 1, 1.3f, 1.1f, 0.85f, 1.75f};
 		
-		enemyChance = new int[type];
-		enemyChance_0 = new int[type];
-		enemyChance_1 = new int[type];
-		enemyChance_2 = new int[type];
-		enemyChancePlus = new int[type];
+		enemyChance = new int[typeNum];
+		enemyChance_0 = new int[typeNum];
+		enemyChance_1 = new int[typeNum];
+		enemyChance_2 = new int[typeNum];
+		enemyChancePlus = new int[typeNum];
 		waveSetup(level);
 	}
 	void waveSetup(int level) {
@@ -471,7 +471,7 @@ public class SCR_enemySpawner : MonoBehaviour {
 		float angle2;
 		int t;
 		float p;
-		GameObject m;
+		GameObject scrap;
 		
 		// Pieces fan out evenly from a random start angle, each pitched 25 to 85 degrees up, each
 		// with one of the first two scrap meshes.
@@ -482,8 +482,8 @@ public class SCR_enemySpawner : MonoBehaviour {
 			dummyObj.transform.Rotate(Vector3.up * angle2);
 			p = Random.Range(25f, 85f);
 			dummyObj.transform.Rotate(Vector3.right * -p);
-			m = (GameObject)Instantiate(explodeObj[0], pos, new Quaternion(0,0,0,0));
-			m.GetComponent<SCR_scrapMetal>().startUp(dummyObj.transform.forward, scrapMesh[t], scrapTex);
+			scrap = (GameObject)Instantiate(explodeObj[0], pos, new Quaternion(0,0,0,0));
+			scrap.GetComponent<SCR_scrapMetal>().startUp(dummyObj.transform.forward, scrapMesh[t], scrapTex);
 		}
 		playSound(0, pos.x);
 		
@@ -493,11 +493,11 @@ public class SCR_enemySpawner : MonoBehaviour {
 		float offset = 0.15f;
 		offset *= sc;
 		pos.y -= offset;
-		GameObject gg = (GameObject)Instantiate(impactObj, pos, new Quaternion(0,0,0,0));
-		gg.GetComponent<ParticleEmitter>().minSize *= sc;
-		gg.GetComponent<ParticleEmitter>().maxSize *= sc;
-		gg.GetComponent<ParticleEmitter>().worldVelocity *= sc;
-		gg.GetComponent<ParticleEmitter>().rndVelocity *= sc;
+		GameObject impact = (GameObject)Instantiate(impactObj, pos, new Quaternion(0,0,0,0));
+		impact.GetComponent<ParticleEmitter>().minSize *= sc;
+		impact.GetComponent<ParticleEmitter>().maxSize *= sc;
+		impact.GetComponent<ParticleEmitter>().worldVelocity *= sc;
+		impact.GetComponent<ParticleEmitter>().rndVelocity *= sc;
 		
 		// Impact types 0 to 2 map to the light, medium and heavy impact sounds.
 		playSound(type + 2, pos.x);

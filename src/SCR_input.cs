@@ -173,11 +173,11 @@ public class SCR_input : MonoBehaviour
 	/// </summary>
 	public virtual int optionCycle( int com)//Used by multiple scripts as GUI control hub
 	{
-		GameObject[] cl = GameObject.FindGameObjectsWithTag("Option");
+		GameObject[] options = GameObject.FindGameObjectsWithTag("Option");
 		int t = 0;
-		foreach(GameObject op in cl)
+		foreach(GameObject op in options)
 		{
-			if(cl.Length > 0)
+			if(options.Length > 0)
 			{
 				if(com==0) op.GetComponent<SCR_option>().highlight(0,new Vector2(mousePoint.x,mousePoint.y));//Used to locate option selected
 				if(com==1)
@@ -197,9 +197,9 @@ public class SCR_input : MonoBehaviour
 
 	public virtual void textBoxCycle( int com)//Used by multiple scripts as GUI control hub
 	{
-		GameObject[] cl = GameObject.FindGameObjectsWithTag("TextBox");
+		GameObject[] textBoxes = GameObject.FindGameObjectsWithTag("TextBox");
 		
-		foreach(GameObject tb in cl)
+		foreach(GameObject tb in textBoxes)
 		{
 			if(com==0) tb.GetComponent<SCR_textBox>().touched();//Used to locate option selected
 			if(com==1) tb.GetComponent<SCR_textBox>().setScale();

@@ -549,11 +549,11 @@ public class SCR_level : MonoBehaviour {
 		// Only objects tagged Enemy at the time of the call are affected. com 0 restores normal
 		// speed, 1 slows them, and any other value does nothing.
 		GameObject[] all = GameObject.FindGameObjectsWithTag("Enemy");
-		foreach(GameObject ua in all) {
+		foreach(GameObject enemy in all) {
 			//return to regular time speed
-			if(com==0) ua.GetComponent<SCR_enemy>().setSlowMotion(false);
+			if(com==0) enemy.GetComponent<SCR_enemy>().setSlowMotion(false);
 			//slow down time
-			if(com==1) ua.GetComponent<SCR_enemy>().setSlowMotion(true);
+			if(com==1) enemy.GetComponent<SCR_enemy>().setSlowMotion(true);
 		}
 	}
 }

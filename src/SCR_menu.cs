@@ -20,7 +20,7 @@ public class SCR_menu : MonoBehaviour
 	GameObject main;
 	GameObject cam;
 	GameObject screenFlash;
-	GameObject[] obj;
+	GameObject[] menuItem;
 	Vector3 sceneOffset = new Vector3(0,-100,0);
 	int scene = -1;
 	int state = 2;
@@ -249,11 +249,11 @@ public class SCR_menu : MonoBehaviour
 			if (menuType==1)
 			{
 				fadeText=false;
-				obj = new GameObject[2];
+				menuItem = new GameObject[2];
 				//levels
 				var levelY = 0.85f;
-				obj[0] = main.GetComponent<SCR_gui>().createOption(40,String.Empty,new Vector2(0.5f,levelY),0,0);	//normal
-				obj[1] = main.GetComponent<SCR_gui>().createText(String.Empty,new Vector2(0.5f,levelY-0.1f),new Vector2(0,0),null,new Vector2(0.11f,0.11f),"middle","white",0,10,15);
+				menuItem[0] = main.GetComponent<SCR_gui>().createOption(40,String.Empty,new Vector2(0.5f,levelY),0,0);	//normal
+				menuItem[1] = main.GetComponent<SCR_gui>().createText(String.Empty,new Vector2(0.5f,levelY-0.1f),new Vector2(0,0),null,new Vector2(0.11f,0.11f),"middle","white",0,10,15);
 				//arrows
 				main.GetComponent<SCR_gui>().createOption(50,String.Empty,new Vector2(0.5f-main.GetComponent<SCR_gui>().arrowSpacing,levelY),2,0);
 				main.GetComponent<SCR_gui>().createOption(50,String.Empty,new Vector2(0.5f+main.GetComponent<SCR_gui>().arrowSpacing,levelY),3,0);
@@ -265,7 +265,7 @@ public class SCR_menu : MonoBehaviour
 				main.GetComponent<SCR_gui>().createText(moneyVal,new Vector2(leftPos.x+0.16f,leftPos.y),new Vector2(0,0),null,new Vector2(0.12f,0.12f),"right","white",0,0,15);
 				main.GetComponent<SCR_gui>().createOption(45,"Upgrade",textOption,0,0);
 				// Direction 0 fills the level name and subtitle without moving. It must run after
-				// obj[0] and obj[1] exist.
+				// menuItem[0] and menuItem[1] exist.
 				arrowPress(50,0);	//for updating text
 				main.GetComponent<SCR_gui>().createOption(41,String.Empty,backArrowPos,2,0);
 				if (main.GetComponent<SCR_main>().kickstarterOn) createKickstarter(2);
@@ -276,30 +276,30 @@ public class SCR_menu : MonoBehaviour
 				textOption = new Vector2(0.6f,0.68f);
 				text = "OPTIONS";
 				// The difficulty option only appears once progress reaches 10. It takes the top
-				// slot and pushes the other options down, so obj needs a fourth entry.
-				if (main.GetComponent<SCR_main>().progress<10) obj = new GameObject[3];
+				// slot and pushes the other options down, so menuItem needs a fourth entry.
+				if (main.GetComponent<SCR_main>().progress<10) menuItem = new GameObject[3];
 				else 
 				{
-					obj = new GameObject[4];
+					menuItem = new GameObject[4];
 					//difficulty
-					obj[3] = main.GetComponent<SCR_gui>().createOption(27,String.Empty,textOption,0,0);	//normal
+					menuItem[3] = main.GetComponent<SCR_gui>().createOption(27,String.Empty,textOption,0,0);	//normal
 					string difText = main.GetComponent<SCR_script>().getText(10,main.GetComponent<SCR_main>().difficulty);
-					obj[3].GetComponent<SCR_option>().updateText(difText);	
+					menuItem[3].GetComponent<SCR_option>().updateText(difText);	
 					textOption += optionDif;
 				}				
 				//control type
-				obj[0] = main.GetComponent<SCR_gui>().createOption(25,String.Empty,textOption,0,0);	//normal	
+				menuItem[0] = main.GetComponent<SCR_gui>().createOption(25,String.Empty,textOption,0,0);	//normal	
 				string cText = main.GetComponent<SCR_script>().getText(3,main.GetComponent<SCR_main>().controlType);
-				obj[0].GetComponent<SCR_option>().updateText(cText);	
+				menuItem[0].GetComponent<SCR_option>().updateText(cText);	
 				//description				
-				obj[2] = main.GetComponent<SCR_gui>().createText(String.Empty,new Vector2(textOption.x-0.17f,textOption.y-0.07f),new Vector2(0,0),null,new Vector2(0.08f,0.08f),"upper left","white",0,0,15);
-				// Needs obj[2], the description text created just above.
+				menuItem[2] = main.GetComponent<SCR_gui>().createText(String.Empty,new Vector2(textOption.x-0.17f,textOption.y-0.07f),new Vector2(0,0),null,new Vector2(0.08f,0.08f),"upper left","white",0,0,15);
+				// Needs menuItem[2], the description text created just above.
 				updateControlType();
 				//sound
 				textOption += new Vector2(0,-0.26f);
-				obj[1] = main.GetComponent<SCR_gui>().createOption(26,String.Empty,textOption,0,0);
+				menuItem[1] = main.GetComponent<SCR_gui>().createOption(26,String.Empty,textOption,0,0);
 				string s = main.GetComponent<SCR_script>().getText(5,main.GetComponent<SCR_main>().soundState);
-				obj[1].GetComponent<SCR_option>().updateText(s);	
+				menuItem[1].GetComponent<SCR_option>().updateText(s);	
 				//wipe
 				textOption += optionDif;
 				main.GetComponent<SCR_gui>().createOption(33,"Wipe Data",textOption,0,0);
@@ -318,21 +318,21 @@ public class SCR_menu : MonoBehaviour
 				var upgradeY = 0.85f;
 				var upgradeArrowX = 0.15f;
 				
-				obj = new GameObject[5];
+				menuItem = new GameObject[5];
 				//text above
-				obj[0] = main.GetComponent<SCR_gui>().createText(String.Empty,new Vector2(upgradeX,upgradeY),new Vector2(0,0),null,new Vector2(0.12f,0.12f),"middle","white",0,0,15);
+				menuItem[0] = main.GetComponent<SCR_gui>().createText(String.Empty,new Vector2(upgradeX,upgradeY),new Vector2(0,0),null,new Vector2(0.12f,0.12f),"middle","white",0,0,15);
 				//arrows
-				obj[2] = main.GetComponent<SCR_gui>().createOption(51,String.Empty,new Vector2(upgradeX-upgradeArrowX,upgradeY),2,0);
-				obj[3] = main.GetComponent<SCR_gui>().createOption(51,String.Empty,new Vector2(upgradeX+upgradeArrowX,upgradeY),3,0);
+				menuItem[2] = main.GetComponent<SCR_gui>().createOption(51,String.Empty,new Vector2(upgradeX-upgradeArrowX,upgradeY),2,0);
+				menuItem[3] = main.GetComponent<SCR_gui>().createOption(51,String.Empty,new Vector2(upgradeX+upgradeArrowX,upgradeY),3,0);
 				var moneyPos = new Vector2(0.75f,upgradeY);
 				main.GetComponent<SCR_gui>().createText("XP:",moneyPos,new Vector2(0,0),null,new Vector2(0.12f,0.12f),"right","white",0,0,15);
-				obj[1] = main.GetComponent<SCR_gui>().createText(String.Empty,new Vector2(moneyPos.x+0.16f,moneyPos.y),new Vector2(0,0),null,new Vector2(0.12f,0.12f),"right","white",0,0,15);
+				menuItem[1] = main.GetComponent<SCR_gui>().createText(String.Empty,new Vector2(moneyPos.x+0.16f,moneyPos.y),new Vector2(0,0),null,new Vector2(0.12f,0.12f),"right","white",0,0,15);
 				// Always open on the first page. arrowPress then writes the page label and calls
-				// showUpgrades, which fills obj[1] with the XP value. obj[4] is created after, and
-				// the confirm box locks it.
+				// showUpgrades, which fills menuItem[1] with the XP value. menuItem[4] is created after,
+				// and the confirm box locks it.
 				upgradePage = 0;
 				arrowPress(51,0);	//this will also supply other text remember
-				obj[4] = main.GetComponent<SCR_gui>().createOption(30,String.Empty,backArrowPos,2,0);
+				menuItem[4] = main.GetComponent<SCR_gui>().createOption(30,String.Empty,backArrowPos,2,0);
 			}
 			
 			if (menuType==9)	//wipe data
@@ -406,9 +406,9 @@ public class SCR_menu : MonoBehaviour
 			if (main.GetComponent<SCR_main>().demoLimit>0 && main.GetComponent<SCR_main>().level>main.GetComponent<SCR_main>().demoLimit) main.GetComponent<SCR_main>().level = main.GetComponent<SCR_main>().demoLimit; 
 			//update level names
 			var levelDesc = main.GetComponent<SCR_script>().getText(0,main.GetComponent<SCR_main>().level);
-			obj[0].GetComponent<SCR_option>().updateText(levelDesc);
+			menuItem[0].GetComponent<SCR_option>().updateText(levelDesc);
 			var subDesc = main.GetComponent<SCR_script>().getText(1,main.GetComponent<SCR_main>().level);
-			obj[1].GetComponent<SCR_text>().updateText(subDesc);
+			menuItem[1].GetComponent<SCR_text>().updateText(subDesc);
 			//update map position
 			if (main.GetComponent<SCR_main>().level!=level)
 			{
@@ -424,7 +424,7 @@ public class SCR_menu : MonoBehaviour
 			// 3.
 			if (upgradePage>2) upgradePage = 0;
 			if (upgradePage<0) upgradePage = 2;
-			obj[0].GetComponent<SCR_text>().updateText("Page  "+ (upgradePage+1) + " / 3");			
+			menuItem[0].GetComponent<SCR_text>().updateText("Page  "+ (upgradePage+1) + " / 3");			
 			showUpgrades(upgradePage);
 		}			
 	}
@@ -448,7 +448,7 @@ public class SCR_menu : MonoBehaviour
 			var startOption = com*3;
 			//update money
 			var money = main.GetComponent<SCR_main>().xp.ToString();
-			obj[1].GetComponent<SCR_text>().updateText(money);
+			menuItem[1].GetComponent<SCR_text>().updateText(money);
 			//left middle and right options
 			var space = 0.05f;
 			var upRan = 0.02f;			
@@ -488,9 +488,9 @@ public class SCR_menu : MonoBehaviour
 			//confirm choice
 			upgradeSelected = com - 100;
 			//lock current ones
-			obj[2].GetComponent<SCR_option>().lockEvent(2);	
-			obj[3].GetComponent<SCR_option>().lockEvent(2);
-			obj[4].GetComponent<SCR_option>().lockEvent(2);
+			menuItem[2].GetComponent<SCR_option>().lockEvent(2);	
+			menuItem[3].GetComponent<SCR_option>().lockEvent(2);
+			menuItem[4].GetComponent<SCR_option>().lockEvent(2);
 			//pic
 			var upgrade = (GameObject)Instantiate(main.GetComponent<SCR_gui>().optionObj, new Vector3(0.24f,0.55f,-10), new Quaternion(0,0,0,0));
 			upgrade.GetComponent<SCR_option>().startUp(99,String.Empty,upgradeTex[upgradeSelected],5,1);
@@ -522,7 +522,7 @@ public class SCR_menu : MonoBehaviour
 	public void updateControlType()
 	{
 		var s = main.GetComponent<SCR_script>().getText(4,main.GetComponent<SCR_main>().controlType);
-		obj[2].GetComponent<SCR_text>().updateText(s);
+		menuItem[2].GetComponent<SCR_text>().updateText(s);
 	}
 	
 	void markerCycle(int com)
@@ -572,9 +572,9 @@ public class SCR_menu : MonoBehaviour
 		}
 		if (com==2)	//no has been pressed
 		{
-			obj[2].GetComponent<SCR_option>().lockEvent(0);	
-			obj[3].GetComponent<SCR_option>().lockEvent(0);
-			obj[4].GetComponent<SCR_option>().lockEvent(0);
+			menuItem[2].GetComponent<SCR_option>().lockEvent(0);	
+			menuItem[3].GetComponent<SCR_option>().lockEvent(0);
+			menuItem[4].GetComponent<SCR_option>().lockEvent(0);
 			showUpgrades(upgradePage);
 		}
 

@@ -141,13 +141,13 @@ public class SCR_ninjaControl : MonoBehaviour
 		// For example upgrade 3 gives 100 + 60 = 160 damage per hit.
 		slashDamage = 100 + upgrades[4] * 20;
 		 
-		float hv = upgrades[5];
+		float speedUpgrade = upgrades[5];
 		// For example speed upgrade 5 gives 4.3 + 1.95 = 6.25 units per second at full speed.
-		maxVel = 4.3f + hv * 0.39f;
+		maxVel = 4.3f + speedUpgrade * 0.39f;
 		
-		float hr = upgrades[8];
+		float energyUpgrade = upgrades[8];
 		// For example upgrade 3 gives 1.21, so 20 enemy energy adds 24 after truncation.
-		energyMult = 1 + hr * 0.07f;
+		energyMult = 1 + energyUpgrade * 0.07f;
 		
 		attackDir = new GameObject ("dir_attack");
 		// [0] is the standing distance from an enemy's edge when slashing; [1] is the reach within
@@ -170,7 +170,7 @@ public class SCR_ninjaControl : MonoBehaviour
 		slowDistance = 1.5f;
 		acc = new float[2];
 		 
-		acc[0] = 2.3f + hv * 0.065f;
+		acc[0] = 2.3f + speedUpgrade * 0.065f;
 		acc[1] = 1 / slowDistance;
 		
 		powerOrbHolder = (GameObject)Instantiate ( GetComponent<SCR_ninjaSetup>().powerOrbHolderObj, Vector3.zero, new Quaternion (0, 0, 0, 0) );
@@ -245,8 +245,8 @@ public class SCR_ninjaControl : MonoBehaviour
 		if (moving) {
 			Vector3 toTarget = posTarget - pos;
 			if (toTarget != Vector3.zero) {
-				float innit = toTarget.magnitude;
-				toTarget /= innit;
+				float magnitude = toTarget.magnitude;
+				toTarget /= magnitude;
 				 
 				speedTarget = toTarget;
 				
@@ -468,26 +468,26 @@ public class SCR_ninjaControl : MonoBehaviour
 		
 		if (hazards.Length > 0)
 		{
-			float hazmat2 = Mathf.Infinity;
-			foreach (GameObject obj2 in hazards)
-			if (obj2.GetComponent<SCR_enemy>().targetable)
+			float closestSqrLen = Mathf.Infinity;
+			foreach (GameObject hazard in hazards)
+			if (hazard.GetComponent<SCR_enemy>().targetable)
 			{
-				float m_distance = Vector2.Distance(new Vector2(obj2.transform.position.x, obj2.transform.position.z), new Vector2(transform.position.x, transform.position.z));
+				float m_distance = Vector2.Distance(new Vector2(hazard.transform.position.x, hazard.transform.position.z), new Vector2(transform.position.x, transform.position.z));
 				
-				float t_distance = Vector2.Distance(new Vector2(obj2.transform.position.x, obj2.transform.position.z), new Vector2(touchPoint.x, touchPoint.z));
+				float t_distance = Vector2.Distance(new Vector2(hazard.transform.position.x, hazard.transform.position.z), new Vector2(touchPoint.x, touchPoint.z));
 		
 				// Candidates must be within reach of the ninja and within touchRange of the touch;
 				// the one closest to the touch wins.
-				if (m_distance <= (attackRange[1] + obj2.GetComponent<SCR_enemy>().hitRadius) && t_distance < touchRange)
+				if (m_distance <= (attackRange[1] + hazard.GetComponent<SCR_enemy>().hitRadius) && t_distance < touchRange)
 				{
-					Vector3 target = new Vector3(obj2.transform.position.x, 0, obj2.transform.position.z) - new Vector3(touchPoint.x, 0, touchPoint.z);
+					Vector3 target = new Vector3(hazard.transform.position.x, 0, hazard.transform.position.z) - new Vector3(touchPoint.x, 0, touchPoint.z);
 	
 					float sqrLen = target.sqrMagnitude;
 	
-					if (sqrLen < hazmat2)
+					if (sqrLen < closestSqrLen)
 					{
- 						attackTarget = obj2;
-						hazmat2 = sqrLen;
+ 						attackTarget = hazard;
+						closestSqrLen = sqrLen;
 					}
 				}
 			}
@@ -524,7 +524,7 @@ public class SCR_ninjaControl : MonoBehaviour
 		
 		// Slot 1 is the primary target, already marked targeted = 1 by attackCheck; extra hits
 		// take 2 up to hitLimit.
-		int num = 1;
+		int hitTotal = 1;
 		
 		GameObject targetAngle = new GameObject ("targetAngle");
 		
@@ -532,14 +532,14 @@ public class SCR_ninjaControl : MonoBehaviour
 		// targeted - 1 and clears its mark.
 		for (int e = 0; e < 2; e++)
 		{
-		foreach (GameObject obj2 in hazards)
+		foreach (GameObject hazard in hazards)
 		{
-			if (e == 0 && obj2.GetComponent<SCR_enemy>().targeted == 0 && obj2.GetComponent<SCR_enemy>().targetable && num < hitLimit)
+			if (e == 0 && hazard.GetComponent<SCR_enemy>().targeted == 0 && hazard.GetComponent<SCR_enemy>().targetable && hitTotal < hitLimit)
 			{
-				float m_distance = Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(obj2.transform.position.x, obj2.transform.position.z));
-				if (m_distance <= (attackRange[0] + obj2.GetComponent<SCR_enemy>().hitRadius + 0.05f))
+				float m_distance = Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(hazard.transform.position.x, hazard.transform.position.z));
+				if (m_distance <= (attackRange[0] + hazard.GetComponent<SCR_enemy>().hitRadius + 0.05f))
 				{
-					targetAngle.transform.position = new Vector3(obj2.transform.position.x, 0, obj2.transform.position.z);
+					targetAngle.transform.position = new Vector3(hazard.transform.position.x, 0, hazard.transform.position.z);
 					
 					
  
@@ -553,20 +553,20 @@ public class SCR_ninjaControl : MonoBehaviour
 					float angle = Vector3.Angle(transform.forward, targetAngle.transform.forward);
 					if (angle < 65)
 					{
-						num++;
-						obj2.GetComponent<SCR_enemy>().targeted = num;
+						hitTotal++;
+						hazard.GetComponent<SCR_enemy>().targeted = hitTotal;
 					}
 				}
 			}
 			
-			if (e == 1 && obj2.GetComponent<SCR_enemy>().targeted > 0)
+			if (e == 1 && hazard.GetComponent<SCR_enemy>().targeted > 0)
 			{
-				hitList[obj2.GetComponent<SCR_enemy>().targeted - 1] = obj2;
-				obj2.GetComponent<SCR_enemy>().targeted = 0;
+				hitList[hazard.GetComponent<SCR_enemy>().targeted - 1] = hazard;
+				hazard.GetComponent<SCR_enemy>().targeted = 0;
 			}
 		}
 		if (e == 0)
-			hitList = new GameObject[num];
+			hitList = new GameObject[hitTotal];
 		}
 	
 	Destroy(targetAngle);
@@ -820,14 +820,14 @@ public class SCR_ninjaControl : MonoBehaviour
 		GameObject[] defences = GameObject.FindGameObjectsWithTag("Defence");
 		if (defences.Length > 0)
 		{
-			foreach (GameObject obj2 in defences)
-			if (obj2.GetComponent<SCR_defence>().alive)
+			foreach (GameObject defence in defences)
+			if (defence.GetComponent<SCR_defence>().alive)
 			{
 				// Spacing is tested at the spot 0.45 ahead, against each living defence;
 				// overlapping radii block placement.
 				Vector3 defencePos = transform.position + transform.forward * 0.45f;
-				float m_distance = Vector3.Distance(defencePos, new Vector3(obj2.transform.position.x, 0, obj2.transform.position.z));
-				if (m_distance < (obj2.GetComponent<SCR_defence>().radius + defenceObj[com].GetComponent<SCR_defence>().radius))
+				float m_distance = Vector3.Distance(defencePos, new Vector3(defence.transform.position.x, 0, defence.transform.position.z));
+				if (m_distance < (defence.GetComponent<SCR_defence>().radius + defenceObj[com].GetComponent<SCR_defence>().radius))
 					fin = false;
 			}
 		}
@@ -837,10 +837,10 @@ public class SCR_ninjaControl : MonoBehaviour
 	public void addEnergy(int amount)
 	{
 		int orbAdd = 0;
-		float caramel = amount;
-		caramel *= energyMult;
+		float energyGain = amount;
+		energyGain *= energyMult;
 		// The sum is truncated, then capped at 300, the three-orb maximum.
-		energy = (int)(energy + caramel);
+		energy = (int)(energy + energyGain);
 		
 		 
 		if (energy > energyLimit)

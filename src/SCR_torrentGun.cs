@@ -279,20 +279,20 @@ using UnityEngine;
     GameObject[] targetGroup = GameObject.FindGameObjectsWithTag("Enemy");
     if (targetGroup.Length > 0){
       float finalDist = Mathf.Infinity;
-      foreach(GameObject lCheck in targetGroup){
-        if (lCheck.GetComponent<SCR_enemy>().targetable){
-          float dist = Vector2.Distance(new Vector2(lCheck.transform.position.x, lCheck.transform.position.z),
+      foreach(GameObject enemy in targetGroup){
+        if (enemy.GetComponent<SCR_enemy>().targetable){
+          float dist = Vector2.Distance(new Vector2(enemy.transform.position.x, enemy.transform.position.z),
                                         new Vector2(transform.position.x, transform.position.z));
-          if (dist <= range[0]+lCheck.GetComponent<SCR_enemy>().hitRadius){
+          if (dist <= range[0]+enemy.GetComponent<SCR_enemy>().hitRadius){
 
-            Vector3 diff = new Vector3(lCheck.transform.position.x , 0, lCheck.transform.position.z) - new Vector3(transform.position.x, 0, transform.position.z);
+            Vector3 diff = new Vector3(enemy.transform.position.x , 0, enemy.transform.position.z) - new Vector3(transform.position.x, 0, transform.position.z);
             float sqr = diff.sqrMagnitude;
 
             // Each gun already on an enemy adds 10. An enemy 2 away with one gun scores 14, one 3
             // away with none scores 9, so the farther one is chosen.
-            sqr += lCheck.GetComponent<SCR_enemy>().targetTotal*10;
+            sqr += enemy.GetComponent<SCR_enemy>().targetTotal*10;
             if (sqr < finalDist){
-              target = lCheck;
+              target = enemy;
               finalDist = sqr;
             }
           }
