@@ -757,7 +757,7 @@ public class SCR_enemy : MonoBehaviour
     }
     private void fire()
     {
-        GameObject obj = null;
+        GameObject laser = null;
         var rotN = transform.rotation;
         if(target && type < 4)
         {
@@ -770,14 +770,14 @@ public class SCR_enemy : MonoBehaviour
         }
         if(type == 0)
         {
-            obj = (GameObject)Instantiate(projectileObj[0], muzzleFlare.transform.position, rotN);
-            obj.GetComponent<SCR_laser>().startUp(1, this.gameObject, edge, attackPower);
+            laser = (GameObject)Instantiate(projectileObj[0], muzzleFlare.transform.position, rotN);
+            laser.GetComponent<SCR_laser>().startUp(1, this.gameObject, edge, attackPower);
             lControl.GetComponent<SCR_enemySpawner>().playSound(5, muzzleFlare.transform.position.x);
         }
         if(type == 2)
         {
-            obj = (GameObject)Instantiate(projectileObj[0], muzzleFlare.transform.position, rotN);
-            obj.GetComponent<SCR_laser>().startUp(2, this.gameObject, edge, attackPower);
+            laser = (GameObject)Instantiate(projectileObj[0], muzzleFlare.transform.position, rotN);
+            laser.GetComponent<SCR_laser>().startUp(2, this.gameObject, edge, attackPower);
             lControl.GetComponent<SCR_enemySpawner>().playSound(8, muzzleFlare.transform.position.x);
         }
         if(type == 4)
@@ -792,8 +792,8 @@ public class SCR_enemy : MonoBehaviour
     }
     private void createSlashTrail(Transform t, Vector3 tOffset, float lifeSpan, float sc)
     {
-        var obj = (GameObject)Instantiate(projectileObj[0], Vector3.zero, new Quaternion(0,0,0,0));
-        obj.GetComponent<SCR_attackTrail>().startUp(t, tOffset, lifeSpan, "red", sc);
+        var trail = (GameObject)Instantiate(projectileObj[0], Vector3.zero, new Quaternion(0,0,0,0));
+        trail.GetComponent<SCR_attackTrail>().startUp(t, tOffset, lifeSpan, "red", sc);
         lControl.GetComponent<SCR_enemySpawner>().playSound(6, transform.position.x);
     }
     public void attackHit()
@@ -804,10 +804,9 @@ public class SCR_enemy : MonoBehaviour
             {
                 target.GetComponent<SCR_enemyTarget>().hit(attackPower, new Vector3(transform.position.x, 0, transform.position.z));
                 lControl.GetComponent<SCR_enemySpawner>().playSound(7, transform.position.x);
-                var pos2 = transform.position;
                 // Hit effect is placed attackRange + 0.65 ahead and 0.65 up.
-                var pos3 = pos2+transform.forward*(attackRange+0.65f)+Vector3.up*0.65f;
-                Instantiate(projectileObj[1], pos3, transform.rotation);
+                var hitPos = transform.position+transform.forward*(attackRange+0.65f)+Vector3.up*0.65f;
+                Instantiate(projectileObj[1], hitPos, transform.rotation);
             }
         }
     }
@@ -815,8 +814,8 @@ public class SCR_enemy : MonoBehaviour
     {
         if(action == 50)
         {
-            var obj = (GameObject)Instantiate(projectileObj[0], new Vector3(transform.position.x, central.transform.position.y, transform.position.z), Quaternion.Euler(270, 180, transform.localEulerAngles.y));
-            obj.GetComponent<SCR_redLightning>().startUp(attackPower);
+            var lightning = (GameObject)Instantiate(projectileObj[0], new Vector3(transform.position.x, central.transform.position.y, transform.position.z), Quaternion.Euler(270, 180, transform.localEulerAngles.y));
+            lightning.GetComponent<SCR_redLightning>().startUp(attackPower);
             lControl.GetComponent<SCR_enemySpawner>().playSound(10, transform.position.x);
             mesh.GetComponent<SCR_flasher>().flash(0, 3);
         }

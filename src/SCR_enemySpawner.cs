@@ -398,8 +398,8 @@ public class SCR_enemySpawner : MonoBehaviour {
 		// either one the enemy is skipped, so a group can come out smaller.
 		if (enemyStock[wave] > 0) {
 			if (enemyTotal < enemyLimit[wave]) {
-				GameObject g = (GameObject)Instantiate(enemyObj[type], pos, new Quaternion(0,0,0,0));
-				g.GetComponent<SCR_enemy>().startUp(type, enemyTex[type], dir, edge);
+				GameObject enemy = (GameObject)Instantiate(enemyObj[type], pos, new Quaternion(0,0,0,0));
+				enemy.GetComponent<SCR_enemy>().startUp(type, enemyTex[type], dir, edge);
 				enemyStock[wave]--;
 				enemyTotal++;
 			}
@@ -420,12 +420,12 @@ public class SCR_enemySpawner : MonoBehaviour {
 		deathSoundCount++;
 		if (deathSoundCount == 3) deathSoundCount = 0;
 		
-		GameObject g;
+		GameObject camDynamic;
 		// The wave clears only when nothing is alive and nothing is left to spawn.
 		if (enemyTotal == 0 && enemyStock[wave] == 0) {
 			if (!GetComponent<SCR_level>().gameover) {
-				g = (GameObject)Instantiate(camDynamicObj, Vector3.zero, new Quaternion(0,0,0,0));
-				g.GetComponent<SCR_camDynamic>().startUp(attackType, victor.transform, enemy.transform);
+				camDynamic = (GameObject)Instantiate(camDynamicObj, Vector3.zero, new Quaternion(0,0,0,0));
+				camDynamic.GetComponent<SCR_camDynamic>().startUp(attackType, victor.transform, enemy.transform);
 				player.GetComponent<SCR_ninjaControl>().alive = false;
 				spawnOn = false;
 				doubleSound = true;
@@ -453,15 +453,15 @@ public class SCR_enemySpawner : MonoBehaviour {
 		// explodeObj[0] is the scrap piece. Of the effects, 1 and 2 are sized by explodeScale and
 		// 1 also has its velocity scaled.
 		for (int i = 1; i < explodeObj.Length; i++) {
-			GameObject g = (GameObject)Instantiate(explodeObj[i], pos, new Quaternion(0,0,0,0));
+			GameObject effect = (GameObject)Instantiate(explodeObj[i], pos, new Quaternion(0,0,0,0));
 			if (i == 1 || i == 2) {
-				g.GetComponent<ParticleEmitter>().minSize = g.GetComponent<ParticleEmitter>().minSize * es;
-				g.GetComponent<ParticleEmitter>().maxSize = g.GetComponent<ParticleEmitter>().maxSize * es;
+				effect.GetComponent<ParticleEmitter>().minSize = effect.GetComponent<ParticleEmitter>().minSize * es;
+				effect.GetComponent<ParticleEmitter>().maxSize = effect.GetComponent<ParticleEmitter>().maxSize * es;
 				if (i == 1) {
-					Vector3 worldVelocity = g.GetComponent<ParticleEmitter>().worldVelocity;
+					Vector3 worldVelocity = effect.GetComponent<ParticleEmitter>().worldVelocity;
 					worldVelocity.y = worldVelocity.y * es;
-					g.GetComponent<ParticleEmitter>().worldVelocity = worldVelocity;
-					g.GetComponent<ParticleEmitter>().rndVelocity = g.GetComponent<ParticleEmitter>().rndVelocity * es;
+					effect.GetComponent<ParticleEmitter>().worldVelocity = worldVelocity;
+					effect.GetComponent<ParticleEmitter>().rndVelocity = effect.GetComponent<ParticleEmitter>().rndVelocity * es;
 				}
 			}
 		}

@@ -885,7 +885,7 @@ public class SCR_ninjaControl : MonoBehaviour
 		{
 			// Planar distance from the arena centre; within 3.9 the ninja turns to face away from
 			// the centre, otherwise toward it.
-			float distFromCentre = Vector3.Distance((Vector3)new Vector2 (0, 0), (Vector3)new Vector2(pos.x, pos.z));
+			float distFromCentre = Vector3.Distance(new Vector2 (0, 0), new Vector2(pos.x, pos.z));
 			
 		transform.LookAt(Vector3.zero);
 		if (distFromCentre < 3.9f)
